@@ -1,0 +1,638 @@
+using UnityEngine;
+using System;
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+using System.Collections.Generic;
+
+/// <summary>
+/// Inventory saved as XML. Public fields are serialized; the per-type lists and selected items are
+/// private, so they are rebuilt from m_items on every load and never written.
+/// </summary>
+[XmlRoot("itemListScript")]
+public class itemListScript
+{
+	[XmlElement("m_fullApp")]
+	public bool m_fullApp;
+	
+	[XmlElement("m_money")]
+	public int m_money;
+	
+	[XmlElement("m_totalScore")]
+	public int m_totalScore;
+	
+	[XmlArray("m_items")]
+	[XmlArrayItem("Item")]
+	public List<Item> m_items;
+	private List<Item> m_balls;
+	private List<Item> m_gloves;
+	private List<Item> m_shoes;
+	private List<Item> m_powerUps;
+	private List<Item> m_training;
+	
+	private Item m_ballSelected;
+	private Item m_gloveSelected;
+	private Item m_shoesSelected;
+	private Item m_trainingSelected;
+	
+	private List<Item> m_obvetraGoalKeeperKits;
+	private List<Item> m_obvetraPlayersKits;
+	private List<Item> m_jaldavelGoalKeeperKits;
+	private List<Item> m_jaldavelPlayersKits;
+	private List<Item> m_coinsKits;
+	
+	private Item m_obvetraGoalKeeperKitSelected;
+	private Item m_obvetraPlayersKitSelected;
+	private Item m_jaldavelGoalKeeperKitSelected;
+	private Item m_jaldavelPlayersKitSelected;
+	
+
+	[XmlArray("m_levels")]
+	[XmlArrayItem("Level")]
+	public List<Level> m_levels;
+	
+	/// <summary>
+	/// Compared against the bundled default on load; a default with a higher version triggers a
+	/// migration of the user's save onto it.
+	/// </summary>
+	[XmlElement("m_version")]
+	public float m_version = 1.0f;
+	
+	//METHODS - - - - -
+	
+	public itemListScript()
+	{
+		//instantiate vars
+		m_items = new List<Item>();
+		m_balls = new List<Item>();
+		m_gloves = new List<Item>();
+		m_shoes = new List<Item>();
+		m_powerUps = new List<Item>();
+		m_training = new List<Item>();
+		
+		m_obvetraGoalKeeperKits= new List<Item>();
+		m_obvetraPlayersKits = new List<Item>();
+		m_jaldavelGoalKeeperKits = new List<Item>();
+		m_jaldavelPlayersKits = new List<Item>();
+		m_coinsKits = new List<Item>();
+		
+		m_levels = new List<Level>();
+		
+		m_ballSelected = null;
+		m_gloveSelected = null;
+		m_shoesSelected = null;
+		m_trainingSelected = null;
+		
+		m_obvetraGoalKeeperKitSelected = null;
+		m_obvetraPlayersKitSelected = null;
+		m_jaldavelGoalKeeperKitSelected = null;
+		m_jaldavelPlayersKitSelected = null;
+	}
+    #region default loader
+    /// <summary>
+    /// Builds the inventory shipped in Resources. Returns null on any failure, which disables
+    /// migration in loadFromXML.
+    /// </summary>
+    private static itemListScript loadDefault()
+    {
+		try
+		{
+			string xmlFile = "inventory.xml";
+            TextAsset tmpTxt;
+			XmlSerializer mSerializer = new XmlSerializer(typeof(itemListScript));
+			// Resources.Load takes the path without extension, so "inventory.xml" becomes
+			// "inventory".
+			string path = xmlFile.Substring(0, xmlFile.Length - 4);
+            tmpTxt = (TextAsset)Resources.Load(path,typeof(TextAsset));
+		    StringReader sr = new StringReader(tmpTxt.ToString());
+		    XmlTextReader xmlTextReader = new XmlTextReader(sr);
+			// Null resolver stops the reader from fetching external DTDs or entities.
+			xmlTextReader.XmlResolver = null;
+			
+			itemListScript tmp = (itemListScript) mSerializer.Deserialize(xmlTextReader);
+			for(int i=0; i<tmp.m_items.Count; i++)
+			{
+				Item tmpIt = tmp.m_items[i]; 
+				tmpIt.loadImages();
+				
+				switch(tmpIt.m_type)
+				{
+				case ITEM_TYPE.ITEM_TYPE_BALLS:
+					tmp.m_balls.Add(tmpIt);
+					break;
+				case ITEM_TYPE.ITEM_TYPE_GLOVES:
+					tmp.m_gloves.Add(tmpIt);
+					break;
+				case ITEM_TYPE.ITEM_TYPE_SHOES:
+					tmp.m_shoes.Add(tmpIt);
+					break;
+				case ITEM_TYPE.ITEM_TYPE_POWER_UP_APPLE:
+				case ITEM_TYPE.ITEM_TYPE_POWER_UP_BANANA:
+				case ITEM_TYPE.ITEM_TYPE_POWER_UP_CROWD:
+				case ITEM_TYPE.ITEM_TYPE_POWER_UP_ENERGY_DRINK:
+				case ITEM_TYPE.ITEM_TYPE_POWER_UP_WATER:
+					tmp.m_powerUps.Add(tmpIt);
+					break;
+				case ITEM_TYPE.ITEM_TYPE_TRAINING:
+					tmp.m_training.Add(tmpIt);
+					break;
+				case ITEM_TYPE.ITEM_TYPE_KITS_GK_OBVETRA_TEAM:
+					tmp.m_obvetraGoalKeeperKits.Add(tmpIt);
+					break;
+				case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM:
+					tmp.m_obvetraPlayersKits.Add(tmpIt);
+					break;
+				case ITEM_TYPE.ITEM_TYPE_KITS_GK_JALDAVEL_TEAM:
+					tmp.m_jaldavelGoalKeeperKits.Add(tmpIt);
+					break;
+				case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM:
+					tmp.m_jaldavelPlayersKits.Add(tmpIt);
+					break;
+				case ITEM_TYPE.ITEM_TYPE_COINS:
+					tmp.m_coinsKits.Add(tmpIt);
+					break;
+				case ITEM_TYPE.ITEM_TYPE_FULL_APP:
+					tmp.m_fullApp = true;
+					break;
+				}
+				
+				// Selection is rebuilt from saved state without saving; selected() also demotes
+				// any earlier selected item of the same type to unlocked.
+				if(tmpIt.m_state == ITEM_STATE.ITEM_TYPE_SELECTED)
+					tmp.selected(tmpIt,false);
+			}
+			
+			xmlTextReader.Close();
+			sr.Close();
+			
+			return tmp;
+		}
+		catch(Exception e)
+		{
+			Debug.Log(e.Message);
+			
+			return null;
+		}
+	}
+    #endregion
+
+    /// <summary>
+    /// Matches by m_id and returns the first index, or -1 if absent. It reads it.m_id, so a null
+    /// item throws.
+    /// </summary>
+    private static int getItemInList(Item it,itemListScript list)
+    {
+        for (int i = 0; i < list.m_items.Count; i++)
+        {
+            Item tmpIt = list.m_items[i];
+            if (tmpIt.m_id == it.m_id)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+
+	#region Static XML Reader
+    //Static method to deserialize one object from XML format.
+	public static itemListScript loadFromXML()
+	{
+		string xmlFile = "inventory.xml";
+		XmlSerializer mSerializer = new XmlSerializer(typeof(itemListScript));
+		FileStream mFileStream;
+		
+		itemListScript oldVersion = loadDefault();
+		
+		try
+		{
+		    // OpenOrCreate makes an empty file on first run; deserializing it throws, which routes
+		    // into the catch and writes the default.
+		    using (mFileStream = new FileStream(Application.persistentDataPath + "/" + xmlFile, FileMode.OpenOrCreate))
+		    {
+			    itemListScript tmp = (itemListScript) mSerializer.Deserialize(mFileStream);
+			    for(int i=0; i<tmp.m_items.Count; i++)
+			    {
+					Item tmpIt = tmp.m_items[i]; 
+					tmpIt.loadImages();
+					
+					switch(tmpIt.m_type)
+					{
+					case ITEM_TYPE.ITEM_TYPE_BALLS:
+						tmp.m_balls.Add(tmpIt);
+						break;
+					case ITEM_TYPE.ITEM_TYPE_GLOVES:
+						tmp.m_gloves.Add(tmpIt);
+						break;
+					case ITEM_TYPE.ITEM_TYPE_SHOES:
+						tmp.m_shoes.Add(tmpIt);
+						break;
+					case ITEM_TYPE.ITEM_TYPE_POWER_UP_APPLE:
+					case ITEM_TYPE.ITEM_TYPE_POWER_UP_BANANA:
+					case ITEM_TYPE.ITEM_TYPE_POWER_UP_CROWD:
+					case ITEM_TYPE.ITEM_TYPE_POWER_UP_ENERGY_DRINK:
+					case ITEM_TYPE.ITEM_TYPE_POWER_UP_WATER:
+						tmp.m_powerUps.Add(tmpIt);
+						break;
+					case ITEM_TYPE.ITEM_TYPE_TRAINING:
+						tmp.m_training.Add(tmpIt);
+						break;
+					case ITEM_TYPE.ITEM_TYPE_KITS_GK_OBVETRA_TEAM:
+						tmp.m_obvetraGoalKeeperKits.Add(tmpIt);
+						break;
+					case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM:
+						tmp.m_obvetraPlayersKits.Add(tmpIt);
+						break;
+					case ITEM_TYPE.ITEM_TYPE_KITS_GK_JALDAVEL_TEAM:
+						tmp.m_jaldavelGoalKeeperKits.Add(tmpIt);
+						break;
+					case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM:
+						tmp.m_jaldavelPlayersKits.Add(tmpIt);
+						break;
+					case ITEM_TYPE.ITEM_TYPE_COINS:
+						tmp.m_coinsKits.Add(tmpIt);
+						break;
+					case ITEM_TYPE.ITEM_TYPE_FULL_APP:
+						tmp.m_fullApp = true;
+						break;
+					}
+
+					if(tmpIt.m_state == ITEM_STATE.ITEM_TYPE_SELECTED)
+						tmp.selected(tmpIt,false);
+			    }
+				
+			    mFileStream.Close();
+                            
+				// Migration runs only when the bundled default is newer. Progress is copied onto
+				// the default so new or changed items come from it.
+				if(oldVersion != null && oldVersion.m_version > tmp.m_version)
+				{
+					for(int i=0; i<tmp.m_items.Count; i++)
+					{
+						Item itUser = tmp.m_items[i];
+						// Only items with instances carried; items with zero instances keep the
+						// default's state even if unlocked in the save.
+						if(itUser!=null && itUser.m_instances!=0)
+						{
+							int index = itemListScript.getItemInList(itUser,oldVersion);
+							if(index>=0)
+							{
+								oldVersion.m_items[index].m_instances = itUser.m_instances;
+								oldVersion.m_items[index].m_state = itUser.m_state;
+							}
+						}
+					}
+					
+					oldVersion.m_fullApp = tmp.m_fullApp;
+					oldVersion.m_money = tmp.m_money;
+					oldVersion.m_totalScore = tmp.m_totalScore;
+					
+					int index;
+					// A selected field left null in the save makes getItemInList throw, which
+					// lands in the catch and replaces the save with the unmigrated default.
+					index = itemListScript.getItemInList(tmp.m_ballSelected,oldVersion);
+					if(index>=0)
+					{
+						oldVersion.m_ballSelected = oldVersion.m_items[index];
+					}
+					index = itemListScript.getItemInList(tmp.m_gloveSelected,oldVersion);
+					if(index>=0)
+					{
+						oldVersion.m_gloveSelected = oldVersion.m_items[index];
+					}
+					index = itemListScript.getItemInList(tmp.m_shoesSelected,oldVersion);
+					if(index>=0)
+					{
+						oldVersion.m_shoesSelected = oldVersion.m_items[index];
+					}
+					index = itemListScript.getItemInList(tmp.m_trainingSelected,oldVersion);
+					if(index>=0)
+					{
+						oldVersion.m_trainingSelected = oldVersion.m_items[index];
+					}
+					
+					index = itemListScript.getItemInList(tmp.m_obvetraGoalKeeperKitSelected,oldVersion);
+					if(index>=0)
+					{
+						oldVersion.m_obvetraGoalKeeperKitSelected = oldVersion.m_items[index];
+					}
+					index = itemListScript.getItemInList(tmp.m_obvetraPlayersKitSelected,oldVersion);
+					if(index>=0)
+					{
+						oldVersion.m_obvetraPlayersKitSelected = oldVersion.m_items[index];
+					}
+					
+					index = itemListScript.getItemInList(tmp.m_jaldavelGoalKeeperKitSelected,oldVersion);
+					if(index>=0)
+					{
+						oldVersion.m_jaldavelGoalKeeperKitSelected = oldVersion.m_items[index];
+					}
+					index = itemListScript.getItemInList(tmp.m_jaldavelPlayersKitSelected,oldVersion);
+					if(index>=0)
+					{
+						oldVersion.m_jaldavelPlayersKitSelected = oldVersion.m_items[index];
+					}
+					
+					
+					// Indexes by position, so the default must have at least as many levels as the
+					// save, in the same order.
+					for(int i=0; i<tmp.m_levels.Count; i++)
+					{
+						oldVersion.m_levels[i].m_locked = tmp.m_levels[i].m_locked;
+						oldVersion.m_levels[i].m_stars = tmp.m_levels[i].m_stars;
+						oldVersion.m_levels[i].m_bestScore = tmp.m_levels[i].m_bestScore;
+					}
+					
+					// Saving here makes the migrated data the new save, so the next load finds
+					// equal versions and skips migration.
+					oldVersion.saveToXML();
+					
+					return oldVersion;
+				}
+				
+			    return tmp;
+			}
+		}
+		catch(Exception)
+		{
+			// Any load failure overwrites the save with the default. If loadDefault also failed,
+			// oldVersion is null and this throws.
+			oldVersion.saveToXML();
+			return oldVersion;
+		}
+	}
+	
+    //Method to serialize one object to XML format.
+	public void saveToXML()
+	{
+		string xmlFile = "inventory.xml";
+		XmlSerializer mSerializer = new XmlSerializer(typeof(itemListScript));
+		FileStream mFileStream;
+		// FileMode.Create truncates, so a failure during Serialize leaves a partial file.
+		using(mFileStream = new FileStream(Application.persistentDataPath + "/" + xmlFile, FileMode.Create))
+		{
+			mSerializer.Serialize(mFileStream, this);
+		}
+		mFileStream.Close();
+	}
+	#endregion
+
+    
+	
+	/// <summary>
+	/// Returns true on success. Power-ups add an instance and stay stackable; other non-IAP items
+	/// need to be locked and affordable and become unlocked, then are charged, selected and saved.
+	/// </summary>
+	public bool buyItem(Item itemToBuy)
+	{
+		switch(itemToBuy.m_type)
+		{
+		case ITEM_TYPE.ITEM_TYPE_POWER_UP_APPLE:
+		case ITEM_TYPE.ITEM_TYPE_POWER_UP_WATER:
+		case ITEM_TYPE.ITEM_TYPE_POWER_UP_BANANA:
+		case ITEM_TYPE.ITEM_TYPE_POWER_UP_ENERGY_DRINK:
+		case ITEM_TYPE.ITEM_TYPE_POWER_UP_CROWD:
+			if(m_money < itemToBuy.m_price)
+				return false;
+			else
+				itemToBuy.m_instances++;
+			break;
+			
+		case ITEM_TYPE.ITEM_TYPE_COINS:
+			int productInAppIndex = 0;
+			// The in-app product is chosen by the pack's coin amount: 3000 to 1, 4000 to 2, 15000
+			// to 3, any other amount to 0.
+			switch(itemToBuy.m_instances)
+			{
+			case 3000:
+				productInAppIndex = 1;
+				break;
+			case 4000:
+				productInAppIndex = 2;
+				break;
+			case 15000:
+				productInAppIndex = 3;
+				break;
+			}
+			
+			
+			if(!inAppManager.getInstance().buyItem(productInAppIndex))
+				return false;
+			
+			// Coins are not added here; the amount is handed to the in-app manager once the
+			// purchase starts.
+			inAppManager.getInstance().m_coinsToBuy = itemToBuy.m_instances;
+			return true;
+			
+		case ITEM_TYPE.ITEM_TYPE_FULL_APP:
+			if(inAppManager.getInstance().buyItem(4))
+				return true;
+			else
+				return false;
+			
+		default:
+			if(itemToBuy.m_state != ITEM_STATE.ITEM_TYPE_LOCKED
+			    || m_money < itemToBuy.m_price)
+				return false;
+			else
+				itemToBuy.m_state = ITEM_STATE.ITEM_TYPE_UNLOCKED;
+			break;
+		}
+		
+		//not in app items
+		m_money -= itemToBuy.m_price;
+		// For power-ups selected() has no case, so this only saves.
+		selected(itemToBuy,true);
+		saveToXML();
+		
+		return true;
+	}
+	
+	/// <summary>
+	/// Does not check the count; callers should get the item from getPowerUpOfType, which only
+	/// returns items with instances above zero.
+	/// </summary>
+	public void compsumePowerUp(Item powerUp)
+	{
+		//restar 1 instancia
+		powerUp.m_instances--;
+		
+		saveToXML();
+	}
+	
+	public Item getPowerUpOfType(ITEM_TYPE type)
+	{
+		for(int i=0; i<m_powerUps.Count; i++)
+		{
+			Item tmpPowerUp = m_powerUps[i];
+			
+			if(tmpPowerUp.m_type == type && tmpPowerUp.m_instances > 0)
+				return tmpPowerUp;
+		}
+		
+		return null;
+	}
+	
+	/// <summary>
+	/// Every power-up type returns the full power-up list, not just items of that type. Returns
+	/// copies, so adding to the arrays does not change the inventory.
+	/// </summary>
+	public Item[] getItemsOfType(ITEM_TYPE type)
+	{
+		switch(type)
+		{
+		case ITEM_TYPE.ITEM_TYPE_BALLS:
+			return m_balls.ToArray();
+			
+		case ITEM_TYPE.ITEM_TYPE_GLOVES:
+			return m_gloves.ToArray();
+			
+		case ITEM_TYPE.ITEM_TYPE_SHOES:
+			return m_shoes.ToArray();
+			
+		case ITEM_TYPE.ITEM_TYPE_POWER_UP_APPLE:
+		case ITEM_TYPE.ITEM_TYPE_POWER_UP_WATER:
+		case ITEM_TYPE.ITEM_TYPE_POWER_UP_BANANA:
+		case ITEM_TYPE.ITEM_TYPE_POWER_UP_ENERGY_DRINK:
+		case ITEM_TYPE.ITEM_TYPE_POWER_UP_CROWD:
+			return m_powerUps.ToArray();
+			
+		case ITEM_TYPE.ITEM_TYPE_TRAINING:
+			return m_training.ToArray();
+      
+		case ITEM_TYPE.ITEM_TYPE_KITS_GK_OBVETRA_TEAM:
+			return m_obvetraGoalKeeperKits.ToArray();
+			
+		case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM:
+			return m_obvetraPlayersKits.ToArray();
+			
+		case ITEM_TYPE.ITEM_TYPE_KITS_GK_JALDAVEL_TEAM:
+			return m_jaldavelGoalKeeperKits.ToArray();
+			
+		case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM:
+			return m_jaldavelPlayersKits.ToArray();
+         
+		case ITEM_TYPE.ITEM_TYPE_COINS:
+			return m_coinsKits.ToArray();
+      
+		}
+			
+		return null;
+	}
+	
+	private bool getbuyItem()
+	{
+		return false;
+	}
+	
+	/// <summary>
+	/// Keeps at most one selected item per slot by demoting the previous one to unlocked. Power-up,
+	/// coin and full-app types are ignored.
+	/// </summary>
+	public void selected(Item item,bool saveChanges)
+	{
+		switch(item.m_type)
+		{
+		case ITEM_TYPE.ITEM_TYPE_BALLS:
+			if(m_ballSelected != null)
+				m_ballSelected.m_state = ITEM_STATE.ITEM_TYPE_UNLOCKED;
+			
+			m_ballSelected = item;
+			m_ballSelected.m_state = ITEM_STATE.ITEM_TYPE_SELECTED;
+			break;
+			
+		case ITEM_TYPE.ITEM_TYPE_GLOVES:
+			if(m_gloveSelected != null)
+				m_gloveSelected.m_state = ITEM_STATE.ITEM_TYPE_UNLOCKED;
+			
+			m_gloveSelected = item;
+			m_gloveSelected.m_state = ITEM_STATE.ITEM_TYPE_SELECTED;
+			break;
+			
+		case ITEM_TYPE.ITEM_TYPE_SHOES:
+			if(m_shoesSelected != null)
+				m_shoesSelected.m_state = ITEM_STATE.ITEM_TYPE_UNLOCKED;
+			
+			m_shoesSelected = item;
+			m_shoesSelected.m_state = ITEM_STATE.ITEM_TYPE_SELECTED;
+			break;
+			
+		case ITEM_TYPE.ITEM_TYPE_TRAINING:
+			if(m_trainingSelected != null)
+				m_trainingSelected.m_state = ITEM_STATE.ITEM_TYPE_UNLOCKED;
+			
+			m_trainingSelected = item;
+			m_trainingSelected.m_state = ITEM_STATE.ITEM_TYPE_SELECTED;
+			break;
+			
+			
+		case ITEM_TYPE.ITEM_TYPE_KITS_GK_OBVETRA_TEAM:
+			if(m_obvetraGoalKeeperKitSelected != null)
+				m_obvetraGoalKeeperKitSelected.m_state = ITEM_STATE.ITEM_TYPE_UNLOCKED;
+			
+			m_obvetraGoalKeeperKitSelected = item;
+			m_obvetraGoalKeeperKitSelected.m_state = ITEM_STATE.ITEM_TYPE_SELECTED;
+			break;
+			
+		case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM:
+			if(m_obvetraPlayersKitSelected != null)
+				m_obvetraPlayersKitSelected.m_state = ITEM_STATE.ITEM_TYPE_UNLOCKED;
+			
+			m_obvetraPlayersKitSelected = item;
+			m_obvetraPlayersKitSelected.m_state = ITEM_STATE.ITEM_TYPE_SELECTED;
+			break;
+			
+			
+		case ITEM_TYPE.ITEM_TYPE_KITS_GK_JALDAVEL_TEAM:
+			if(m_jaldavelGoalKeeperKitSelected != null)
+				m_jaldavelGoalKeeperKitSelected.m_state = ITEM_STATE.ITEM_TYPE_UNLOCKED;
+			
+			m_jaldavelGoalKeeperKitSelected = item;
+			m_jaldavelGoalKeeperKitSelected.m_state = ITEM_STATE.ITEM_TYPE_SELECTED;
+			break;
+		
+		case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM:
+			if(m_jaldavelPlayersKitSelected != null)
+				m_jaldavelPlayersKitSelected.m_state = ITEM_STATE.ITEM_TYPE_UNLOCKED;
+			
+			m_jaldavelPlayersKitSelected = item;
+			m_jaldavelPlayersKitSelected.m_state = ITEM_STATE.ITEM_TYPE_SELECTED;
+			break;
+		
+		}
+        
+		if(saveChanges)
+			saveToXML();
+	}
+	
+	public Item getSelected(ITEM_TYPE type)
+	{
+		switch(type)
+		{
+		case ITEM_TYPE.ITEM_TYPE_BALLS:
+			return m_ballSelected;
+			
+		case ITEM_TYPE.ITEM_TYPE_GLOVES:
+			return m_gloveSelected;
+			
+		case ITEM_TYPE.ITEM_TYPE_SHOES:
+			return m_shoesSelected;
+			
+		case ITEM_TYPE.ITEM_TYPE_TRAINING:
+			return m_trainingSelected;
+         
+		case ITEM_TYPE.ITEM_TYPE_KITS_GK_OBVETRA_TEAM:
+			return m_obvetraGoalKeeperKitSelected;
+			
+		case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM:
+			return m_obvetraPlayersKitSelected;
+        
+		case ITEM_TYPE.ITEM_TYPE_KITS_GK_JALDAVEL_TEAM:
+			return m_jaldavelGoalKeeperKitSelected;
+			
+		case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM:
+			return m_jaldavelPlayersKitSelected;
+		}
+		
+		return null;
+	}
+}
