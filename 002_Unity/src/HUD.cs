@@ -140,7 +140,7 @@ public class HUD : MonoBehaviour {
 
 		if (!gameState.isInPause())
 		{
-			if (m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_POSITIONING_GOALKEEPER || m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_FORCE_GOAL_LEFT)
+			if (m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_POSITIONING_GOALKEEPER || m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_WAITING_FOR_KICK)
 			{
 				// Right-hand column: 960 - 5 - 102.4 = 852.6 with margin 10.
 				float buttonX = REFERENCE_WIDTH - m_margin*0.5f - size*0.5f;

@@ -218,7 +218,7 @@ public class ResultsMenu : MonoBehaviour
 			}
 		}
 
-		FinalSceneScript.s_casillasTeamSelected = playMenuScript.s_isIkerSelected;
+		FinalSceneScript.s_casillasTeamSelected = playMenuScript.s_isObvetraSelected;
 	}
 	
 	void OnGUI() 
@@ -260,7 +260,7 @@ public class ResultsMenu : MonoBehaviour
 			string tweetMsg = Multilanguage.getLocalizedString("I just got $STARS stars on level $LEVEL as $PLAYER playing #IniestaVSCasillas.");
 			tweetMsg = tweetMsg.Replace("$STARS", "" + m_gameState.m_stars);
 			tweetMsg = tweetMsg.Replace("$LEVEL", "" + gameState.m_level);
-			if (playMenuScript.s_isIkerSelected)
+			if (playMenuScript.s_isObvetraSelected)
 			{
 				tweetMsg = tweetMsg.Replace("$PLAYER", "Iker");
 			}

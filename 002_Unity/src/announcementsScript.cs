@@ -26,6 +26,14 @@ public class announcementsScript : MonoBehaviour
 	#endregion
 	public Texture2D m_bkgIpad;
 	
+	void Start ()
+	{
+		// The same 960x640 reference as every other screen.
+		ratio_width = Screen.width / m_width;
+		ratio_height = Screen.height / m_height;
+		announcement_body = Announcements.announcementBody;
+	}
+	
 	void Update () 
 	{
 	}

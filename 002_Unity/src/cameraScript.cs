@@ -81,7 +81,7 @@ public class cameraScript : MonoBehaviour
 		// After the fly-by, the camera follows or orbits; before that it moves along the spline.
 		if (m_t > mTotalTime)
 		{
-	        if (m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_READY)
+	        if (m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_WAITING_FOR_KICK)
 	        {
 	            if (m_rotation != m_targetRotation)
 	            {

@@ -34,25 +34,25 @@ public class clothesScript : MonoBehaviour {
 	public void load()
 	{
 		//load kit and gloves
-		if ((playMenuScript.s_isIkerSelected && m_playerType == PLAYER_TYPE.PLAYER_TYPE_IKER) ||
-			(!playMenuScript.s_isIkerSelected && m_playerType == PLAYER_TYPE.PLAYER_TYPE_GOALKEEPER)) {
+		if ((playMenuScript.s_isObvetraSelected && m_playerType == PLAYER_TYPE.PLAYER_TYPE_IKER) ||
+			(!playMenuScript.s_isObvetraSelected && m_playerType == PLAYER_TYPE.PLAYER_TYPE_GOALKEEPER)) {
 			
-			loadKits(playMenuScript.s_isIkerSelected, false);
+			loadKits(playMenuScript.s_isObvetraSelected, false);
 			loadGloves();
 			loadBoots();
-		} else if ((playMenuScript.s_isIkerSelected && m_playerType == PLAYER_TYPE.PLAYER_TYPE_STRIKER) ||
-					(!playMenuScript.s_isIkerSelected && m_playerType == PLAYER_TYPE.PLAYER_TYPE_INIESTA)) {
+		} else if ((playMenuScript.s_isObvetraSelected && m_playerType == PLAYER_TYPE.PLAYER_TYPE_STRIKER) ||
+					(!playMenuScript.s_isObvetraSelected && m_playerType == PLAYER_TYPE.PLAYER_TYPE_INIESTA)) {
 
-			// Passes the opposite of s_isIkerSelected, so team1 is true only when the Iniesta side
+			// Passes the opposite of s_isObvetraSelected, so team1 is true only when the Iniesta side
 			// was picked; strikerMode true makes a wall player take the first kit of its list
 			// instead of the selected one.
-			loadKits(!playMenuScript.s_isIkerSelected, true);
+			loadKits(!playMenuScript.s_isObvetraSelected, true);
 			loadBoots();
 
 		} else if (m_playerType == PLAYER_TYPE.PLAYER_TYPE_BARRIER) {
 			// The wall always belongs to the side opposite the goalkeeper, so it gets the same
 			// team flag as the striker branch.
-			loadKits(!playMenuScript.s_isIkerSelected, true);
+			loadKits(!playMenuScript.s_isObvetraSelected, true);
 			//load boots
 			loadBoots();
 		} else {
@@ -73,23 +73,23 @@ public class clothesScript : MonoBehaviour {
 		switch(m_playerType) {
 			case PLAYER_TYPE.PLAYER_TYPE_IKER:
 				// get kit of iker
-				t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_GK_IKER_TEAM)[0].getTexture();
+				t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_GK_OBVETRA_TEAM)[0].getTexture();
 				break;
 			case PLAYER_TYPE.PLAYER_TYPE_INIESTA:
 				// get kit of inista
-				t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_INIESTA_TEAM)[0].getTexture();
+				t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM)[0].getTexture();
 				break;
 			case PLAYER_TYPE.PLAYER_TYPE_GOALKEEPER:
 				// get kit of gk iniesta
-				t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_GK_INIESTA_TEAM)[0].getTexture();
+				t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_GK_JALDAVEL_TEAM)[0].getTexture();
 				break;
 			case PLAYER_TYPE.PLAYER_TYPE_STRIKER:
 				// get kit of player iker
-				t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_IKER_TEAM)[0].getTexture();
+				t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM)[0].getTexture();
 				break;
 			case PLAYER_TYPE.PLAYER_TYPE_BARRIER:
 				// get selected kit of player iker
-				t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_IKER_TEAM).getTexture();
+				t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM).getTexture();
 				break;
 		}
 
@@ -140,40 +140,40 @@ public class clothesScript : MonoBehaviour {
 		case PLAYER_TYPE.PLAYER_TYPE_IKER:
 			// get kit of iker
 			if(team1) {
-				t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_GK_IKER_TEAM).getTexture();
+				t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_GK_OBVETRA_TEAM).getTexture();
 				
 			} else {
 				// With team1 false the Iker keeper falls back to the first kit in the list rather
 				// than the selected one.
-				t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_GK_IKER_TEAM)[0].getTexture();
+				t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_GK_OBVETRA_TEAM)[0].getTexture();
 			}
 			break;
 		case PLAYER_TYPE.PLAYER_TYPE_INIESTA:
 			// get kit of player iniesta
-			t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_INIESTA_TEAM).getTexture();
+			t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM).getTexture();
 			break;
 		case PLAYER_TYPE.PLAYER_TYPE_GOALKEEPER:
 			// get kit of gk iniesta
-			t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_GK_INIESTA_TEAM).getTexture();
+			t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_GK_JALDAVEL_TEAM).getTexture();
 			break;
 		case PLAYER_TYPE.PLAYER_TYPE_STRIKER:
 			// get kit of player iker
-			t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_IKER_TEAM).getTexture();
+			t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM).getTexture();
 			break;
 		case PLAYER_TYPE.PLAYER_TYPE_BARRIER:
 			
 			// get kit of the barrier players
 			if(team1) {
 				if(strikerMode) {
-					t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_IKER_TEAM)[0].getTexture();
+					t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM)[0].getTexture();
 				} else {
-					t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_IKER_TEAM).getTexture();
+					t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM).getTexture();
 				}
 			} else {
 				if(strikerMode) {
-					t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_INIESTA_TEAM)[0].getTexture();
+					t = InventoryScript.getInventory().getItemsOfType(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM)[0].getTexture();
 				} else {
-					t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_INIESTA_TEAM).getTexture();
+					t = InventoryScript.getInventory().getSelected(ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM).getTexture();
 				}
 
 				// Only the non-striker side reaches this branch: the kit texture name minus

@@ -258,7 +258,7 @@ public class gameState : MonoBehaviour
 
         m_moves = 0;
 
-        if (playMenuScript.s_isIkerSelected)
+        if (playMenuScript.s_isObvetraSelected)
         {
             // Choosing the keeper calls switchGametype at once, which adds the first move; so
             // keeper-first matches also end after two phases.
@@ -577,7 +577,7 @@ public class gameState : MonoBehaviour
 
         if (gltype)
         {
-            if (playMenuScript.s_isIkerSelected)
+            if (playMenuScript.s_isObvetraSelected)
             {
                 m_Iniesta.GetComponent<PlaneShadows>().setActive(false);
                 m_Iniesta.SetActiveRecursively(false);
@@ -640,7 +640,7 @@ public class gameState : MonoBehaviour
         }
         else
         {
-            if (playMenuScript.s_isIkerSelected)
+            if (playMenuScript.s_isObvetraSelected)
             {
                 m_Iniesta.SetActiveRecursively(true);
                 m_Iniesta.GetComponent<PlaneShadows>().setActive(true);
@@ -1316,7 +1316,7 @@ public class gameState : MonoBehaviour
         //Add money
         m_inventory.m_money += m_points/100;
 
-        if (playMenuScript.s_isIkerSelected)
+        if (playMenuScript.s_isObvetraSelected)
         {
             // The accumulated totals are instance fields starting at zero, so the submitted total
             // covers only this scene's play.

@@ -95,7 +95,7 @@ public class goalkeeperCameraScript : MonoBehaviour
 			}
 			
 			if ((m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_POSITIONING_GOALKEEPER) ||
-			    (m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_READY))
+			    (m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_WAITING_FOR_KICK))
 			{
 				Vector3 goalToBall = m_ball.position - m_lookAtTarget.position;
 				goalToBall.y = 0.0f;

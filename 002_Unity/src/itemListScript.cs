@@ -273,11 +273,11 @@ public class itemListScript
 						// default's state even if unlocked in the save.
 						if(itUser!=null && itUser.m_instances!=0)
 						{
-							int index = itemListScript.getItemInList(itUser,oldVersion);
-							if(index>=0)
+							int itemIndex = itemListScript.getItemInList(itUser,oldVersion);
+							if(itemIndex>=0)
 							{
-								oldVersion.m_items[index].m_instances = itUser.m_instances;
-								oldVersion.m_items[index].m_state = itUser.m_state;
+								oldVersion.m_items[itemIndex].m_instances = itUser.m_instances;
+								oldVersion.m_items[itemIndex].m_state = itUser.m_state;
 							}
 						}
 					}

@@ -300,9 +300,10 @@ public class pickingScript : MonoBehaviour {
 
                                 float bendAngle = calculateBend();
 
-                                // Noise is drawn in [0,1], so the target is moved up to one unit
-                                // in a random direction.
-                                noise = Random.Range(0.0f, 1.0f);
+                                // Noise is drawn in [0,1] and scaled by the striker's noise
+                                // coefficient (lowered by aim items), so the target is moved up to
+                                // that many units in a random direction.
+                                noise = Random.Range(0.0f, 1.0f) * m_gameState.getStriker().GetComponent<striker>().m_noiseCoef;
 
                                 // Determine forces and kick the ball
                                 calculateForces(hit.point, kickAgle, bendAngle, noise);
@@ -319,7 +320,7 @@ public class pickingScript : MonoBehaviour {
 
         // Before the kick, the trail follows the aim point on the goal while dragging and stays
         // hidden at the ball otherwise.
-        if (m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_PRE)
+        if (m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_WAITING_FOR_KICK)
         {
             Camera g_camera = Camera.main;
             if (g_camera)
