@@ -139,7 +139,9 @@ public class goalKeeper : MonoBehaviour
 			bodyCenter = body.bounds.center;
 		}
 
+		// The dive stays on the keeper's line: nothing of the offset toward or away from the pitch.
 		Vector3 offset = m_target - bodyCenter;
+		offset -= transform.forward * Vector3.Dot(offset, transform.forward);
 		if (offset.y < 0.0f)
 		{
 			offset.y = 0.0f;

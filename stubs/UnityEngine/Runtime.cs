@@ -223,7 +223,11 @@ namespace UnityEngine
 		public AndroidJavaClass(string className)
 		{
 			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
 				if ((m_type = a.GetType(className)) != null) return;
+				foreach (System.Reflection.AssemblyName r in a.GetReferencedAssemblies())
+					if ((m_type = System.Reflection.Assembly.Load(r).GetType(className)) != null) return;
+			}
 			throw new Exception("Java class not found: " + className);
 		}
 
