@@ -20,7 +20,11 @@ public static class Host
 		// The splash scene's first frame sets up what every scene relies on (inventory, music, texts).
 		PlayerLoop.LoadLevel("splash");
 		PlayerLoop.Frame();
-		if (scene != "splash") PlayerLoop.LoadLevel(scene);
+		if (scene != "splash")
+		{
+			PlayerLoop.LoadLevel(scene);
+			PlayerLoop.Frame();
+		}
 		if (FreeKicksActivity.receivedProperties != null)
 			log.WriteLine("native side got the start-up properties {0}", Table(FreeKicksActivity.receivedProperties));
 	}
@@ -34,12 +38,13 @@ public static class Host
 	/// <summary>Screen point (top-left origin) to the engine's pixels (y up).</summary>
 	static Vector3 Pixel(float x, float y) { return new Vector3(x, Screen.height - y, 0); }
 
-	/// <summary>A press in one frame and a release in the next.</summary>
+	/// <summary>A press in one frame, a release in the next, and one more frame to show what it did.</summary>
 	public static void Click(float x, float y)
 	{
 		Input.SetMouse(Pixel(x, y), true);
 		PlayerLoop.Frame();
 		Input.SetMouse(Pixel(x, y), false);
+		PlayerLoop.Frame();
 		PlayerLoop.Frame();
 	}
 
@@ -54,6 +59,7 @@ public static class Host
 			PlayerLoop.Frame();
 		}
 		Input.SetMouse(Pixel(x2, y2), false);
+		PlayerLoop.Frame();
 		PlayerLoop.Frame();
 	}
 

@@ -19,8 +19,8 @@ public static partial class Scenes
 			case "infoScene": Menu<infoScript>(); break;
 			case "playMenu": Menu<playMenuScript>(); break;
 			case "levelSelectionMenu": Menu<levelSelectionScript>(); break;
-			case "shopMenu": WaitIcons(Menu<shopMenuScript>()); break;
-			case "buyItemMenu": WaitIcons(Menu<buyItemMenu>()); break;
+			case "shopMenu": Popups(Menu<shopMenuScript>()); break;
+			case "buyItemMenu": Popups(Menu<buyItemMenu>()); break;
 			case "storeTeamSelection": Menu<storeTeamSelectionScript>(); break;
 			case "endScene": Menu<FinalSceneScript>(); break;
 			case "announcements": Menu<announcementsScript>(); break;
@@ -63,9 +63,13 @@ public static partial class Scenes
 		return frames;
 	}
 
-	static void WaitIcons(Component menu)
+	/// <summary>The shop menus size their popups and buttons by these pictures, and cycle the wait icons.</summary>
+	static void Popups(Component menu)
 	{
 		menu.GetType().GetField("m_waitIcon").SetValue(menu, Frames("m_waitIcon", 4));
+		menu.GetType().GetField("m_greenPopUpTexture").SetValue(menu, new Texture2D(672, 320) { name = "m_greenPopUpTexture" });
+		menu.GetType().GetField("m_ok").SetValue(menu, new Texture2D(64, 64) { name = "m_ok" });
+		menu.GetType().GetField("m_cancel").SetValue(menu, new Texture2D(64, 64) { name = "m_cancel" });
 	}
 
 	static void Splash()
@@ -77,6 +81,7 @@ public static partial class Scenes
 		splash.m_secondSplashIphone = Image("splash_second");
 		splash.m_thirdSplashIphone = Image("splash_third");
 		splash.m_thirdSplashIphoneCH = Image("splash_third_chinese");
+		splash.m_loadingTexture = new Texture2D(64, 64) { name = "m_loadingTexture" };
 		go.AddComponent<OFInitializer>();
 
 		Add<InventoryScript>(new GameObject("Inventory"));
