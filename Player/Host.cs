@@ -51,11 +51,17 @@ public static class Host
 	/// <summary>Presses at the first point, moves evenly to the second over the seconds, releases there.</summary>
 	public static void Drag(float x1, float y1, float x2, float y2, float seconds)
 	{
+		Curve(x1, y1, (x1 + x2) / 2, (y1 + y2) / 2, x2, y2, seconds);
+	}
+
+	/// <summary>A drag along the curve from the first point to the last, pulled toward the middle one.</summary>
+	public static void Curve(float x1, float y1, float xc, float yc, float x2, float y2, float seconds)
+	{
 		int frames = Math.Max(1, (int)Math.Round(seconds / PlayerLoop.FrameTime));
 		for (int f = 0; f <= frames; f++)
 		{
-			float t = (float)f / frames;
-			Input.SetMouse(Pixel(x1 + (x2 - x1) * t, y1 + (y2 - y1) * t), true);
+			float t = (float)f / frames, a = (1 - t) * (1 - t), b = 2 * t * (1 - t), c = t * t;
+			Input.SetMouse(Pixel(a * x1 + b * xc + c * x2, a * y1 + b * yc + c * y2), true);
 			PlayerLoop.Frame();
 		}
 		Input.SetMouse(Pixel(x2, y2), false);

@@ -59,21 +59,13 @@ public static partial class Scenes
 		Box(Obj("postLeft", null, new Vector3(-2.56f, 0.85f, 0)), Vector3.zero, new Vector3(0.12f, 1.82f, 0.12f), 2, false, 0.6f);
 		Box(Obj("postRight", null, new Vector3(2.56f, 0.85f, 0)), Vector3.zero, new Vector3(0.12f, 1.82f, 0.12f), 2, false, 0.6f);
 		Box(Obj("crossbar", null, new Vector3(0, 1.76f, 0)), Vector3.zero, new Vector3(5.24f, 0.12f, 0.12f), 2, false, 0.6f);
-		Box(Obj("netBack", net.transform, new Vector3(0, 0.85f, -1.3f)), Vector3.zero, new Vector3(5.4f, 1.9f, 0.1f), 2, false, 0.05f);
-		Box(Obj("netLeft", net.transform, new Vector3(-2.65f, 0.85f, -0.65f)), Vector3.zero, new Vector3(0.1f, 1.9f, 1.4f), 2, false, 0.05f);
-		Box(Obj("netRight", net.transform, new Vector3(2.65f, 0.85f, -0.65f)), Vector3.zero, new Vector3(0.1f, 1.9f, 1.4f), 2, false, 0.05f);
-		Box(Obj("netTop", net.transform, new Vector3(0, 1.85f, -0.65f)), Vector3.zero, new Vector3(5.4f, 0.1f, 1.4f), 2, false, 0.05f);
+		Box(Obj("netBack", net.transform, new Vector3(0, 0.85f, -2.1f)), Vector3.zero, new Vector3(5.4f, 1.9f, 0.1f), 2, false, 0);
+		Box(Obj("netLeft", net.transform, new Vector3(-2.65f, 0.85f, -1.05f)), Vector3.zero, new Vector3(0.1f, 1.9f, 2.2f), 2, false, 0);
+		Box(Obj("netRight", net.transform, new Vector3(2.65f, 0.85f, -1.05f)), Vector3.zero, new Vector3(0.1f, 1.9f, 2.2f), 2, false, 0);
+		Box(Obj("netTop", net.transform, new Vector3(0, 1.85f, -1.05f)), Vector3.zero, new Vector3(5.4f, 0.1f, 2.2f), 2, false, 0);
 		GameObject goal = Obj("goal", null, Vector3.zero);
-		BoxCollider goalTrigger = Box(goal, new Vector3(0, GoalHeight / 2, -0.6f), new Vector3(2 * GoalHalfWidth, GoalHeight, 1.2f), 0, true, 0);
+		BoxCollider goalTrigger = Box(goal, new Vector3(0, GoalHeight / 2, -1.0f), new Vector3(2 * GoalHalfWidth, GoalHeight, 2.0f), 0, true, 0);
 		GameObject lookAt = Obj("lookAt", null, goalCenter);
-
-		// The game state, with the ball's starting points as children.
-		GameObject state = new GameObject("GameState");
-		for (int i = 0; i < 90; i++)
-		{
-			Obj("startingPoint" + i, state.transform, StartingPoint(i, false));
-			Obj("startingPointGKMode" + i, state.transform, StartingPoint(i, true));
-		}
 
 		// The ball, its shoot trigger and the spot the striker runs up from.
 		GameObject ball = Obj("ball", null, StartingPoint(0, false));
@@ -100,6 +92,14 @@ public static partial class Scenes
 			blur.m_balls[i].AddComponent<MeshRenderer>();
 		}
 
+		// The game state, with the ball's starting points as children. The ball comes first, so its script starts
+		// (and keeps the ball's bounciness) before the game state applies the gear to it.
+		GameObject state = new GameObject("GameState");
+		for (int i = 0; i < 90; i++)
+		{
+			Obj("startingPoint" + i, state.transform, StartingPoint(i, false));
+			Obj("startingPointGKMode" + i, state.transform, StartingPoint(i, true));
+		}
 		gameState gs = Add<gameState>(state);
 		pickingScript picking = Add<pickingScript>(state);
 		replayScript replay = Add<replayScript>(state);

@@ -11,7 +11,7 @@ using UnityEngine;
 public static class Program
 {
 	const string Usage = "options: --lang en|es|ch  --save DIR  --seed N  --scene NAME  --verbose\n" +
-		"commands: wait S | click X Y | drag X1 Y1 X2 Y2 S | show | callback NAME [ARG...]   (points on the 960x640 screen, top-left origin)";
+		"commands: wait S | click X Y | drag X1 Y1 X2 Y2 S | curve X1 Y1 XC YC X2 Y2 S | show | callback NAME [ARG...]   (points on the 960x640 screen, top-left origin)";
 
 	public static int Main(string[] args)
 	{
@@ -58,6 +58,7 @@ public static class Program
 			case "wait": Host.Wait(F(a[i + 1])); return i + 2;
 			case "click": Host.Click(F(a[i + 1]), F(a[i + 2])); return i + 3;
 			case "drag": Host.Drag(F(a[i + 1]), F(a[i + 2]), F(a[i + 3]), F(a[i + 4]), F(a[i + 5])); return i + 6;
+			case "curve": Host.Curve(F(a[i + 1]), F(a[i + 2]), F(a[i + 3]), F(a[i + 4]), F(a[i + 5]), F(a[i + 6]), F(a[i + 7])); return i + 8;
 			case "show": Host.Show(Console.Out); return i + 1;
 			case "callback":
 				int end = i + 2;
@@ -70,5 +71,5 @@ public static class Program
 		}
 	}
 
-	static bool IsCommand(string s) { return s == "wait" || s == "click" || s == "drag" || s == "show" || s == "callback"; }
+	static bool IsCommand(string s) { return s == "wait" || s == "click" || s == "drag" || s == "curve" || s == "show" || s == "callback"; }
 }

@@ -255,7 +255,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		/// <summary>One fixed step: bodies move under gravity and forces, a sphere body bounces off solid colliders, then triggers report.</summary>
+		/// <summary>One fixed step: bodies move under gravity and forces, a sphere body bounces off solid colliders (by the average of the two bouncinesses), then triggers report.</summary>
 		internal static void Step(float dt)
 		{
 			List<Collider> colliders = LiveColliders();
@@ -306,7 +306,7 @@ namespace UnityEngine
 				float vn = Vector3.Dot(body.velocity, n);
 				if (vn < 0)
 				{
-					float bounce = Math.Max(sphere.material.bounciness, other.material.bounciness);
+					float bounce = (sphere.material.bounciness + other.material.bounciness) * 0.5f;
 					Vector3 tangent = body.velocity - n * vn;
 					body.velocity = tangent * (1f - Math.Min(1f, sphere.material.dynamicFriction * 0.1f)) - n * vn * bounce;
 				}
