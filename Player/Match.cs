@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The inGame scene. The goal line is z = 0 with the mouth from x -2.5 to 2.5 and up to y 1.7; the pitch lies toward
-/// +z. Layers as the scripts' ray masks expect: 2 ignore raycast (posts, net, bull's-eyes), 8 the ball and its shoot
-/// trigger, 9 the keepers, 10 the wall; the goal trigger stays on layer 0 so aiming rays meet its mouth.
+/// +z. Layers as the scripts' ray masks expect: 2 ignore raycast (posts, net, the goal volume, bull's-eyes), 8 the ball
+/// and its shoot trigger, 9 the keepers, 10 the wall; the thin goal mouth stays on layer 0 so aiming rays meet it.
 /// </summary>
 public static partial class Scenes
 {
@@ -64,7 +64,9 @@ public static partial class Scenes
 		Box(Obj("netRight", net.transform, new Vector3(2.65f, 0.85f, -1.05f)), Vector3.zero, new Vector3(0.1f, 1.9f, 2.2f), 2, false, 0);
 		Box(Obj("netTop", net.transform, new Vector3(0, 1.85f, -1.05f)), Vector3.zero, new Vector3(5.4f, 0.1f, 2.2f), 2, false, 0);
 		GameObject goal = Obj("goal", null, Vector3.zero);
-		BoxCollider goalTrigger = Box(goal, new Vector3(0, GoalHeight / 2, -1.0f), new Vector3(2 * GoalHalfWidth, GoalHeight, 2.0f), 0, true, 0);
+		Box(goal, new Vector3(0, GoalHeight / 2, -1.0f), new Vector3(2 * GoalHalfWidth, GoalHeight, 2.0f), 2, true, 0);
+		// The mouth that aiming rays meet, from the pitch and from behind the goal alike.
+		BoxCollider goalTrigger = Box(Obj("goalMouth", null, Vector3.zero), new Vector3(0, GoalHeight / 2, 0), new Vector3(2 * GoalHalfWidth, GoalHeight, 0.05f), 0, true, 0);
 		GameObject lookAt = Obj("lookAt", null, goalCenter);
 
 		// The ball, its shoot trigger and the spot the striker runs up from.
@@ -73,7 +75,7 @@ public static partial class Scenes
 		SphereCollider ballCollider = ball.AddComponent<SphereCollider>();
 		ballCollider.radius = 0.12f;
 		ballCollider.material.bounciness = 0.5f;
-		ball.AddComponent<Rigidbody>().mass = 0.45f;
+		ball.AddComponent<Rigidbody>();
 		ball.AddComponent<MeshRenderer>();
 		ball.AddComponent<ParticleSystem>();
 		TrailRenderer trajectory = ball.AddComponent<TrailRenderer>();
@@ -328,8 +330,8 @@ public static partial class Scenes
 		striker s = Add<striker>(go);
 		s.m_gameState = gs;
 		s.m_cameraTarget = Obj("chest", go.transform, new Vector3(0, 1.2f, 0)).transform;
-		// The first shots a keeper faces go to the corners, low then high.
-		s.m_tutorialTargets = new Vector3[] { new Vector3(-2.0f, 0.4f, 0), new Vector3(2.0f, 0.4f, 0), new Vector3(-2.0f, 1.3f, 0) };
+		// The first shots a keeper faces stay within a dive of the middle: low left, low right, high left.
+		s.m_tutorialTargets = new Vector3[] { new Vector3(-1.2f, 0.4f, 0), new Vector3(1.2f, 0.4f, 0), new Vector3(-1.0f, 1.3f, 0) };
 		return go;
 	}
 }

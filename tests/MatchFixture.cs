@@ -6,10 +6,10 @@ public abstract class MatchFixture : PlayerFixture
 {
 	protected gameState m_game;
 
-	protected gameState StartMatch(bool keeperSide)
+	protected gameState StartMatch(bool keeperSide, int level = 0)
 	{
 		playMenuScript.s_isObvetraSelected = keeperSide;
-		gameState.setLevel(0);
+		gameState.setLevel(level);
 		gameState.s_showresultsMenu = false;
 		Start("inGame");
 		m_game = GameObject.Find("GameState").GetComponent<gameState>();
@@ -45,9 +45,24 @@ public abstract class MatchFixture : PlayerFixture
 	protected void SkipToNextAttempt()
 	{
 		RunUntil(() => !m_game.GetComponent<replayScript>().isRecording(), 3);
-		Host.Click(100, 100);
+		Host.Click(480, 600);
 		RunUntil(gameState.GAME_STATES.GAME_STATE_REPLAY, 3);
+		Host.Click(480, 600);
+	}
+
+	/// <summary>As keeper: taps skip the camera's travel, the whistle starts the shot; a tap where the ball goes makes the keeper dive.</summary>
+	protected void FaceShot(bool dive)
+	{
+		Host.Click(480, 600);
+		Host.Click(480, 600);
 		Host.Click(100, 100);
+		RunUntil(() => m_game.m_ball.rigidbody.velocity.sqrMagnitude > 5, 6);
+		if (dive)
+		{
+			Vector2 p = OnScreen(m_game.GetComponent<pickingScript>().m_target);
+			Host.Click(p.x, p.y);
+		}
+		RunUntil(() => m_game.getState() == gameState.GAME_STATES.GAME_STATE_GOAL || m_game.getState() == gameState.GAME_STATES.GAME_STATE_FAIL, 16);
 	}
 
 	protected static readonly Vector3 TopRightCorner = new Vector3(2.1f, 1.3f, 0);
