@@ -18,9 +18,6 @@ namespace Jalsato.Unity
 		/// </summary>
 		public void fetchCallback( string name, ArrayList args )
 		{
-			if ( name == null ) {
-				return;
-			}
 			ICallback callback = registeredCallbacks[name] as ICallback;
 			if ( callback != null ) {
 				callback.execute( args );

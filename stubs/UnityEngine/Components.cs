@@ -8,13 +8,6 @@ namespace UnityEngine
 		readonly Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
 
-		public Material() { }
-		public Material(Material source)
-		{
-			foreach (var t in source.m_textures) m_textures[t.Key] = t.Value;
-			foreach (var c in source.m_colors) m_colors[c.Key] = c.Value;
-		}
-
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetTexture(string property, Texture t) { m_textures[property] = t; }
@@ -29,11 +22,9 @@ namespace UnityEngine
 		Material m_material;
 		/// <summary>The object's own material, made on first use as the engine does.</summary>
 		public Material material { get { if (m_material == null) m_material = new Material(); return m_material; } set { m_material = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 
 	public class LineRenderer : Renderer
 	{
@@ -44,10 +35,7 @@ namespace UnityEngine
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 	}
 
-	public class TrailRenderer : Renderer
-	{
-		public float time = 1f;
-	}
+	public class TrailRenderer : Renderer { }
 
 	public class TextMesh : Component
 	{
@@ -69,7 +57,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
 		public bool loop;
 		public bool isPlaying { get; private set; }
 		/// <summary>The clips started by PlayOneShot, in order.</summary>
@@ -91,7 +78,6 @@ namespace UnityEngine
 	{
 		public string name;
 		public WrapMode wrapMode;
-		public float speed = 1f;
 	}
 
 	/// <summary>Keeps the clip names it is told to play; nothing moves.</summary>
@@ -116,7 +102,6 @@ namespace UnityEngine
 		public bool Play(string clip, PlayMode mode) { playing = clip; played.Add(clip); return true; }
 		public void CrossFade(string clip) { Play(clip); }
 		public void CrossFade(string clip, float fadeLength) { Play(clip); }
-		public bool IsPlaying(string clip) { return playing == clip; }
 		public bool isPlaying { get { return playing != null; } }
 		public void Stop() { playing = null; }
 	}
@@ -125,7 +110,6 @@ namespace UnityEngine
 	{
 		/// <summary>The vertical field of view in degrees.</summary>
 		public float fieldOfView = 60f;
-		public float depth;
 
 		/// <summary>The first enabled camera of an active object tagged MainCamera, else the first enabled camera of an active object.</summary>
 		public static Camera main

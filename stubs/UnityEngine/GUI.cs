@@ -6,21 +6,13 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Texture2D background;
-		public Color textColor = Color.black;
 	}
-
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
 	public class GUIStyle
 	{
 		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
 		public GUIStyleState onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState(), onFocused = new GUIStyleState();
 		public Font font;
-		public int fontSize;
-		public TextAnchor alignment;
-		public bool wordWrap;
-		public float fixedWidth, fixedHeight;
-		public GUIStyle() { }
 	}
 
 	public class GUIContent
@@ -122,7 +114,6 @@ namespace UnityEngine
 		public static void Label(Rect r, GUIContent content, GUIStyle style) { Record(false, r, content.text, content.image); }
 
 		public static void DrawTexture(Rect r, Texture image) { Record(false, r, null, image); }
-		public static void Box(Rect r, string text) { Record(false, r, text, null); }
 
 		public static bool Button(Rect r, string text) { Record(true, r, text, null); return Clicked(r); }
 		public static bool Button(Rect r, string text, GUIStyle style) { Record(true, r, text, style == null ? null : style.normal.background); return Clicked(r); }
@@ -137,7 +128,7 @@ namespace UnityEngine
 		internal float m_value;
 	}
 
-	/// <summary>Automatic layout: areas, horizontal rows, scroll views; a control is as big as its Width/Height options (or its style's fixed size, or 100x20).</summary>
+	/// <summary>Automatic layout: areas, horizontal rows, scroll views; a control is as big as its Width/Height options, else 100x20.</summary>
 	public static class GUILayout
 	{
 		class Group
@@ -185,8 +176,7 @@ namespace UnityEngine
 
 		static Rect PlaceControl(GUIStyle style, GUILayoutOption[] options)
 		{
-			float w = style != null && style.fixedWidth > 0 ? style.fixedWidth : 100;
-			float h = style != null && style.fixedHeight > 0 ? style.fixedHeight : 20;
+			float w = 100, h = 20;
 			foreach (GUILayoutOption o in options)
 			{
 				if (o.m_width) w = o.m_value; else h = o.m_value;
@@ -200,8 +190,6 @@ namespace UnityEngine
 		public static void BeginHorizontal(params GUILayoutOption[] options) { BeginGroup(true); }
 		public static void BeginHorizontal(string style, params GUILayoutOption[] options) { BeginGroup(true); }
 		public static void EndHorizontal() { EndGroup(); }
-		public static void BeginVertical(params GUILayoutOption[] options) { BeginGroup(false); }
-		public static void EndVertical() { EndGroup(); }
 
 		static void BeginGroup(bool horizontal)
 		{

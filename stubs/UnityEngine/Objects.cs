@@ -26,13 +26,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return this == o as Object; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public static void Destroy(Object o)
-		{
-			if (o is GameObject) ((GameObject)o).DestroyTree();
-			else if (o is Component) ((Component)o).gameObject.RemoveComponent((Component)o);
-			else if (!ReferenceEquals(o, null)) o.m_destroyed = true;
-		}
-
 		/// <summary>Keeps the object (a component's game object) across scene loads.</summary>
 		public static void DontDestroyOnLoad(Object o)
 		{
@@ -118,12 +111,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal void RemoveComponent(Component c)
-		{
-			m_components.Remove(c);
-			c.m_destroyed = true;
-		}
-
 		internal void DestroyTree()
 		{
 			foreach (Transform child in transform.m_children.ToArray()) child.gameObject.DestroyTree();
@@ -187,10 +174,8 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 	}
 
 	public class Component : Object
@@ -212,10 +197,8 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
 		public Collider collider { get { return m_gameObject.collider; } }
 		public Animation animation { get { return m_gameObject.animation; } }
-		public Camera camera { get { return m_gameObject.camera; } }
 		public AudioSource audio { get { return m_gameObject.audio; } }
 		public ParticleSystem particleSystem { get { return m_gameObject.particleSystem; } }
-		public GUITexture guiTexture { get { return m_gameObject.guiTexture; } }
 	}
 
 	public class Behaviour : Component
@@ -259,13 +242,9 @@ namespace UnityEngine
 		}
 
 		public void StopAllCoroutines() { PlayerLoop.s_coroutines.RemoveAll(c => c.m_owner == this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> m_children = new List<Transform>();
 		Transform m_parent;
@@ -287,16 +266,6 @@ namespace UnityEngine
 				position = p;
 				rotation = r;
 			}
-		}
-
-		public int childCount { get { return m_children.Count; } }
-		public Transform GetChild(int i) { return m_children[i]; }
-		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
-
-		public Transform Find(string childName)
-		{
-			foreach (Transform t in m_children) if (t.name == childName) return t;
-			return null;
 		}
 
 		public Matrix4x4 localToWorldMatrix
@@ -330,7 +299,6 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint(p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint(p); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
 		public void LookAt(Vector3 target, Vector3 worldUp)
@@ -340,12 +308,8 @@ namespace UnityEngine
 		}
 		public void LookAt(Transform target) { LookAt(target.position); }
 
-		public void Rotate(Vector3 axis, float degrees) { Rotate(axis, degrees, Space.Self); }
-		public void Rotate(Vector3 axis, float degrees, Space space)
-		{
-			if (space == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(degrees, axis);
-			else rotation = Quaternion.AngleAxis(degrees, axis) * rotation;
-		}
+		/// <summary>Turns the transform about an axis of its own.</summary>
+		public void Rotate(Vector3 axis, float degrees) { localRotation = localRotation * Quaternion.AngleAxis(degrees, axis); }
 
 		/// <summary>Turns the transform about a world axis through its own position, by an angle in radians.</summary>
 		public void RotateAround(Vector3 axis, float radians)

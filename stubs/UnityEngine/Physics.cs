@@ -17,7 +17,6 @@ namespace UnityEngine
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1f;
 		public bool isKinematic;
-		public bool useGravity = true;
 		internal Vector3 m_force;
 
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
@@ -264,7 +263,7 @@ namespace UnityEngine
 			{
 				Rigidbody body = own.attachedRigidbody;
 				if (body == null || body.isKinematic || own.isTrigger) continue;
-				body.velocity += (gravity * (body.useGravity ? 1 : 0) + body.m_force / body.mass) * dt;
+				body.velocity += (gravity + body.m_force / body.mass) * dt;
 				body.m_force = Vector3.zero;
 				SphereCollider sphere = own as SphereCollider;
 				float radius = sphere != null ? sphere.WorldRadius : 0.1f;

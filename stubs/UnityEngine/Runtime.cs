@@ -95,7 +95,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return s_position; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_down && !s_wasDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !s_down && s_wasDown; }
-		public static bool GetMouseButton(int button) { return button == 0 && s_down; }
 
 		public static int touchCount { get { return s_down || s_wasDown ? 1 : 0; } }
 
@@ -114,8 +113,6 @@ namespace UnityEngine
 				return new Touch[] { t };
 			}
 		}
-
-		public static Touch GetTouch(int i) { return touches[i]; }
 	}
 
 	public static class Screen
@@ -159,7 +156,6 @@ namespace UnityEngine
 		/// <summary>Whether Log messages are printed; errors always are.</summary>
 		public static bool verbose;
 		public static void Log(object message) { if (verbose) Console.WriteLine(message); }
-		public static void LogWarning(object message) { if (verbose) Console.WriteLine(message); }
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 	}
 
@@ -182,7 +178,6 @@ namespace UnityEngine
 
 	public class Font : Object { }
 	public class AudioClip : Object { }
-	public class Shader : Object { }
 
 	/// <summary>Loads from the Resources folder beside the program: text files as TextAsset, images as blank Texture2D named after the file.</summary>
 	public static class Resources
