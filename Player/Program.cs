@@ -41,6 +41,7 @@ public static class Program
 			Console.Error.WriteLine(Usage);
 			return 2;
 		}
+		PlayerLoop.Send("OnApplicationQuit");
 		return PlayerLoop.Errors.Count == 0 ? 0 : 1;
 	}
 

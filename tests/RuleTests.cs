@@ -33,6 +33,30 @@ public class RuleTests : PlayerFixture
 	}
 
 	[Fact]
+	public void TheScreenTurnsWithTheDeviceOnlyForLandscapeReadings()
+	{
+		Start("mainMenu");
+		Input.deviceOrientation = DeviceOrientation.LandscapeRight;
+		Host.Wait(0.1f);
+		Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
+		Input.deviceOrientation = DeviceOrientation.FaceUp;
+		Host.Wait(0.1f);
+		Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
+		Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
+		Host.Wait(0.1f);
+		Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+	}
+
+	[Fact]
+	public void LabelsTakeTheTextureOfTheLanguage()
+	{
+		Application.systemLanguage = SystemLanguage.Chinese;
+		playMenuScript.s_isObvetraSelected = false;
+		Start("inGame");
+		Assert.Equal("m_ch", GameObject.Find("adBoard").renderer.material.GetTexture("_MainTex").name);
+	}
+
+	[Fact]
 	public void LocalizedLookupFallsBackToEnglish()
 	{
 		Assert.True(Multilanguage.loadTexts("es"));

@@ -69,7 +69,7 @@ namespace UnityEngine
 			foreach (Transform child in transform.m_children) child.gameObject.SetActiveRecursively(state);
 		}
 
-		/// <summary>The active object named by a name or by a path of names from a root ("barrier/barrier0").</summary>
+		/// <summary>The active object named by a name or by a path of names ("barrier/barrier0"; from a root when it starts with "/").</summary>
 		public static GameObject Find(string path)
 		{
 			string[] parts = path.Trim('/').Split('/');
@@ -83,7 +83,7 @@ namespace UnityEngine
 					t = t.parent;
 					if (t == null || t.name != parts[i] || !t.gameObject.active) break;
 				}
-				if (i < 0 && (!path.StartsWith("/") && parts.Length == 1 || t.parent == null || parts.Length == 1)) return go;
+				if (i < 0 && (!path.StartsWith("/") || t.parent == null)) return go;
 			}
 			return null;
 		}
