@@ -201,11 +201,14 @@ public static partial class Scenes
 		GameObject effect = Obj("powerUpEffect", null, Vector3.zero);
 		effect.AddComponent<ParticleSystem>();
 
-		GameObject gloves = Obj("gloves", null, new Vector3(0, 1, 0.3f));
+		// Gloves mode: the gloves follow the pointer over a plane just behind the goal line, nearer the gloves camera
+		// than the goal mouth.
+		GameObject gloves = Obj("gloves", null, new Vector3(0, 1, -0.1f));
+		Box(gloves, Vector3.zero, new Vector3(0.6f, 0.4f, 0.2f), 9, false, 0.2f);
 		Add<glovesScript>(gloves);
 		gloves.active = false;
 		GameObject glovesArea = Obj("glovesArea", null, Vector3.zero);
-		BoxCollider glovesTrigger = Box(glovesArea, new Vector3(0, 1, 0.3f), new Vector3(6, 2.4f, 0.1f), 0, true, 0);
+		BoxCollider glovesTrigger = Box(glovesArea, new Vector3(0, 1, -0.1f), new Vector3(6, 2.4f, 0.02f), 0, true, 0);
 		glovesTrigger.enabled = false;
 
 		// Cameras: the striker's behind the ball, the keeper's behind the goal looking out, the front and replay ones.

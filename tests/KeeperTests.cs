@@ -28,6 +28,26 @@ public class KeeperTests : MatchFixture
 	}
 
 	[Fact]
+	public void InGlovesModeTheGlovesFollowThePointer()
+	{
+		playMenuScript.s_isObvetraSelected = true;
+		Host.Start("splash", m_log);
+		PlayerLoop.LoadLevel("inGame");
+		pickingScript picking = GameObject.Find("GameState").GetComponent<pickingScript>();
+		picking.m_glovesGoalkeeperMode = true;
+		picking.m_glovesTrigger.enabled = true;
+		PlayerLoop.Frame();
+		Assert.True(picking.m_goalkeeperGloves.active);
+		Assert.Equal("glovesCam", Camera.main.name);
+
+		Vector3 aim = new Vector3(1.5f, 1.2f, -0.1f);
+		Vector3 p = Camera.main.WorldToScreenPoint(aim);
+		Input.SetMouse(p, false);
+		PlayerLoop.Run(0.5f);
+		Assert.True((picking.m_goalkeeperGloves.transform.position - aim).magnitude < 0.05f);
+	}
+
+	[Fact]
 	public void KeeperPowerUpsApplyToTheComputersShot()
 	{
 		StartMatch(true, 1);
