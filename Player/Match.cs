@@ -114,22 +114,16 @@ public static partial class Scenes
 		// Keepers, strikers and the wall.
 		GameObject iker = Keeper("Iker", gs, clothesScript.PLAYER_TYPE.PLAYER_TYPE_IKER);
 		GameObject keeperUnknown = Keeper("goalKeeperUnknown", gs, clothesScript.PLAYER_TYPE.PLAYER_TYPE_GOALKEEPER);
-		GameObject iniesta = Striker("Iniesta", gs, clothesScript.PLAYER_TYPE.PLAYER_TYPE_INIESTA, goalCenter);
+		GameObject iniesta = Striker("Iniesta", gs, clothesScript.PLAYER_TYPE.PLAYER_TYPE_INIESTA);
 		iniesta.GetComponent<striker>().m_controlled = true;
-		GameObject strikerUnknown = Striker("strikerUnknown", gs, clothesScript.PLAYER_TYPE.PLAYER_TYPE_STRIKER, goalCenter);
+		GameObject strikerUnknown = Striker("strikerUnknown", gs, clothesScript.PLAYER_TYPE.PLAYER_TYPE_STRIKER);
 
 		GameObject wall = Obj("barrier", null, new Vector3(0, 0.45f, 9));
 		replay.m_barrier = new GameObject[4];
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject man = Obj("barrier" + i, wall.transform, new Vector3(-0.75f + 0.5f * i, 0.15f, 0));
+			GameObject man = Footballer("barrier" + i, wall.transform, new Vector3(-0.75f + 0.5f * i, 0.15f, 0), gs, clothesScript.PLAYER_TYPE.PLAYER_TYPE_BARRIER);
 			Box(man, Vector3.zero, new Vector3(0.45f, 1.2f, 0.3f), 10, false, 0.3f);
-			man.AddComponent<MeshRenderer>();
-			man.AddComponent<Animation>();
-			Add<PlaneShadows>(man).m_shadow = Obj("shadow", man.transform, new Vector3(0, -0.6f, 0));
-			clothesScript clothes = Add<clothesScript>(man);
-			clothes.m_playerType = clothesScript.PLAYER_TYPE.PLAYER_TYPE_BARRIER;
-			clothes.m_gameState = gs;
 			barrier b = Add<barrier>(man);
 			b.m_ball = ball;
 			b.m_id = i;
@@ -304,16 +298,23 @@ public static partial class Scenes
 		goalScript.m_ball = ball;
 	}
 
-	static GameObject Keeper(string name, gameState gs, clothesScript.PLAYER_TYPE type)
+	/// <summary>A player's model: its animations, its planar shadow and its kit.</summary>
+	static GameObject Footballer(string name, Transform parent, Vector3 position, gameState gs, clothesScript.PLAYER_TYPE type)
 	{
-		GameObject go = Obj(name, null, new Vector3(0, 0, 0.4f));
-		Box(go, new Vector3(0, 0.7f, 0), new Vector3(0.6f, 1.4f, 0.3f), 9, false, 0.3f);
+		GameObject go = Obj(name, parent, position);
 		go.AddComponent<MeshRenderer>();
 		go.AddComponent<Animation>();
 		Add<PlaneShadows>(go).m_shadow = Obj("shadow", go.transform, Vector3.zero);
 		clothesScript clothes = Add<clothesScript>(go);
 		clothes.m_playerType = type;
 		clothes.m_gameState = gs;
+		return go;
+	}
+
+	static GameObject Keeper(string name, gameState gs, clothesScript.PLAYER_TYPE type)
+	{
+		GameObject go = Footballer(name, null, new Vector3(0, 0, 0.4f), gs, type);
+		Box(go, new Vector3(0, 0.7f, 0), new Vector3(0.6f, 1.4f, 0.3f), 9, false, 0.3f);
 		goalKeeper keeper = Add<goalKeeper>(go);
 		keeper.m_gameState = gs;
 		keeper.m_glove = Obj("glove", go.transform, new Vector3(0.35f, 1.3f, 0)).transform;
@@ -321,15 +322,9 @@ public static partial class Scenes
 		return go;
 	}
 
-	static GameObject Striker(string name, gameState gs, clothesScript.PLAYER_TYPE type, Vector3 goalCenter)
+	static GameObject Striker(string name, gameState gs, clothesScript.PLAYER_TYPE type)
 	{
-		GameObject go = Obj(name, null, new Vector3(0, 0, 15));
-		go.AddComponent<MeshRenderer>();
-		go.AddComponent<Animation>();
-		Add<PlaneShadows>(go).m_shadow = Obj("shadow", go.transform, Vector3.zero);
-		clothesScript clothes = Add<clothesScript>(go);
-		clothes.m_playerType = type;
-		clothes.m_gameState = gs;
+		GameObject go = Footballer(name, null, new Vector3(0, 0, 15), gs, type);
 		striker s = Add<striker>(go);
 		s.m_gameState = gs;
 		s.m_cameraTarget = Obj("chest", go.transform, new Vector3(0, 1.2f, 0)).transform;
