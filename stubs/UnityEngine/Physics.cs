@@ -76,22 +76,14 @@ namespace UnityEngine
 			{
 				// Out through the nearest face, measured in world units.
 				Vector3 scale = transform.lossyScale;
-				float best = float.MaxValue;
-				for (int i = 0; i < 3; i++)
-				{
-					float d = (half[i] - Math.Abs(local[i])) * Math.Abs(scale[i]);
-					if (d < best)
-					{
-						best = d;
-						Vector3 axis = Vector3.zero;
-						axis[i] = local[i] >= 0 ? 1 : -1;
-						outward = transform.TransformDirection(axis).normalized;
-					}
-				}
-				Vector3 onFace = local;
 				int k = 0;
-				for (int i = 1; i < 3; i++) if ((half[i] - Math.Abs(local[i])) * Math.Abs(scale[i]) < (half[k] - Math.Abs(local[k])) * Math.Abs(scale[k])) k = i;
-				onFace[k] = local[k] >= 0 ? half[k] : -half[k];
+				for (int i = 1; i < 3; i++)
+					if ((half[i] - Math.Abs(local[i])) * Math.Abs(scale[i]) < (half[k] - Math.Abs(local[k])) * Math.Abs(scale[k])) k = i;
+				Vector3 axis = Vector3.zero;
+				axis[k] = local[k] >= 0 ? 1 : -1;
+				outward = transform.TransformDirection(axis).normalized;
+				Vector3 onFace = local;
+				onFace[k] = half[k] * axis[k];
 				return transform.TransformPoint(onFace + center);
 			}
 			return transform.TransformPoint(q + center);
@@ -165,7 +157,7 @@ namespace UnityEngine
 			float r = WorldRadius, m = d.magnitude;
 			inside = m < r;
 			outward = m > 1e-6f ? d / m : Vector3.up;
-			return inside ? c + outward * r : c + outward * r;
+			return c + outward * r;
 		}
 
 		internal override bool RaycastLocal(Ray ray, out float distance, out Vector3 normal)

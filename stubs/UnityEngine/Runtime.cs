@@ -63,7 +63,6 @@ namespace UnityEngine
 	{
 		static Vector3 s_pendingPosition, s_position, s_lastPosition;
 		static bool s_pendingDown, s_down, s_wasDown;
-		static float s_lastMoveTime;
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.LandscapeLeft;
 
 		/// <summary>Host: the pointer for the next frame, in screen pixels with y up, and whether the button is held.</summary>
@@ -85,11 +84,6 @@ namespace UnityEngine
 			s_lastPosition = s_position;
 			s_position = s_pendingPosition;
 			s_down = s_pendingDown;
-		}
-
-		internal static void EndFrame()
-		{
-			if (s_position != s_lastPosition) s_lastMoveTime = Time.time;
 		}
 
 		public static Vector3 mousePosition { get { return s_position; } }
