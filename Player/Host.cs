@@ -69,14 +69,23 @@ public static class Host
 		PlayerLoop.Frame();
 	}
 
+	/// <summary>Turns the device and lets a frame pass.</summary>
+	public static void Turn(DeviceOrientation orientation)
+	{
+		Input.deviceOrientation = orientation;
+		PlayerLoop.Frame();
+	}
+
 	/// <summary>Prints the labels and buttons the last frame drew.</summary>
 	public static void Show(TextWriter log)
 	{
 		log.WriteLine("[{0,7:F2}s] screen of {1}:", Time.time, Application.loadedLevelName);
 		foreach (DrawnControl c in GUI.LastFrame) log.WriteLine("  " + c);
+		log.WriteLine("  orientation: {0}", Screen.orientation);
 		GameObject state = GameObject.Find("GameState");
-		if (state == null) return;
-		gameState gs = state.GetComponent<gameState>();
+		gameState gs = state == null ? null : state.GetComponent<gameState>();
+		// Until its first frame the game state has not picked its keeper: no match to show yet.
+		if (gs == null || gs.getGoalKeeper() == null) return;
 		log.WriteLine("  match: {0}, {1}, level {2}, turn {3}/5, fails {4}, score {5}, points {6}, coins {7}",
 			gs.getState(), gs.getGameType(), gameState.m_level + 1, gameState.m_turns + 1, gs.getSrikerFails(), gameState.m_score,
 			gameState.getPoints(), InventoryScript.getInventory().m_money);

@@ -280,10 +280,12 @@ public static partial class Scenes
 		gs.m_pointsTextureLabel = pointsLabel;
 		gs.m_barrierNumbers = new int[90];
 		gs.m_barrierNumbersGKMode = new int[90];
+		int tutorialShots = strikerUnknown.GetComponent<striker>().m_tutorialTargets.Length;
 		for (int i = 0; i < 90; i++)
 		{
 			gs.m_barrierNumbers[i] = WallSize(i);
-			gs.m_barrierNumbersGKMode[i] = WallSize(i + 2);
+			// The computer's tutorial shots are low: no wall stands in front of them.
+			gs.m_barrierNumbersGKMode[i] = i < tutorialShots ? 0 : WallSize(i + 2);
 		}
 
 		picking.m_ball = ball;
@@ -318,7 +320,7 @@ public static partial class Scenes
 		goalKeeper keeper = Add<goalKeeper>(go);
 		keeper.m_gameState = gs;
 		keeper.m_glove = Obj("glove", go.transform, new Vector3(0.35f, 1.3f, 0)).transform;
-		keeper.m_reach = 1.2f;
+		keeper.m_reach = 1.5f;
 		return go;
 	}
 
@@ -329,7 +331,7 @@ public static partial class Scenes
 		s.m_gameState = gs;
 		s.m_cameraTarget = Obj("chest", go.transform, new Vector3(0, 1.2f, 0)).transform;
 		// The first shots a keeper faces stay within a dive of the middle: low left, low right, high left.
-		s.m_tutorialTargets = new Vector3[] { new Vector3(-1.2f, 0.4f, 0), new Vector3(1.2f, 0.4f, 0), new Vector3(-1.0f, 1.3f, 0) };
+		s.m_tutorialTargets = new Vector3[] { new Vector3(-1.5f, 0.4f, 0), new Vector3(1.5f, 0.4f, 0), new Vector3(-1.5f, 1.2f, 0) };
 		return go;
 	}
 }

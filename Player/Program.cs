@@ -5,13 +5,14 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The host: starts the game at a scene, then plays the commands given (wait, click, drag, show, callback) as the
+/// The host: starts the game at a scene, then plays the commands given (wait, click, drag, turn, show, callback) as the
 /// device's touches and the engine's frames, printing each scene load and each opened URL.
 /// </summary>
 public static class Program
 {
-	const string Usage = "options: --lang en|es|ch  --save DIR  --seed N  --scene NAME  --verbose\n" +
-		"commands: wait S | click X Y | drag X1 Y1 X2 Y2 S | curve X1 Y1 XC YC X2 Y2 S | show | callback NAME [ARG...]   (points on the 960x640 screen, top-left origin)";
+	static readonly string Usage = "options: --lang en|es|ch  --save DIR  --seed N  --scene NAME  --announcement TEXT  --verbose\n" +
+		"commands: wait S | click X Y | drag X1 Y1 X2 Y2 S | curve X1 Y1 XC YC X2 Y2 S | turn left|right|portrait|faceup | show | callback NAME [ARG...]   (points on the 960x640 screen, top-left origin)\n" +
+		"scenes: " + string.Join(" ", Scenes.Names);
 
 	public static int Main(string[] args)
 	{
@@ -26,9 +27,15 @@ public static class Program
 				case "--save": Application.persistentDataPath = Path.GetFullPath(args[++i]); break;
 				case "--seed": UnityEngine.Random.InitState(int.Parse(args[++i])); break;
 				case "--scene": scene = args[++i]; break;
+				case "--announcement": Announcements.announcementBody = args[++i]; break;
 				case "--verbose": UnityEngine.Debug.verbose = true; break;
 				default: Console.Error.WriteLine(Usage); return 2;
 			}
+		}
+		if (Array.IndexOf(Scenes.Names, scene) < 0)
+		{
+			Console.Error.WriteLine(Usage);
+			return 2;
 		}
 		Directory.CreateDirectory(Application.persistentDataPath);
 		Host.Start(scene, Console.Out);
@@ -60,6 +67,7 @@ public static class Program
 			case "click": Host.Click(F(a[i + 1]), F(a[i + 2])); return i + 3;
 			case "drag": Host.Drag(F(a[i + 1]), F(a[i + 2]), F(a[i + 3]), F(a[i + 4]), F(a[i + 5])); return i + 6;
 			case "curve": Host.Curve(F(a[i + 1]), F(a[i + 2]), F(a[i + 3]), F(a[i + 4]), F(a[i + 5]), F(a[i + 6]), F(a[i + 7])); return i + 8;
+			case "turn": Host.Turn(Turns[Array.IndexOf(TurnNames, a[i + 1])]); return i + 2;
 			case "show": Host.Show(Console.Out); return i + 1;
 			case "callback":
 				int end = i + 2;
@@ -72,5 +80,8 @@ public static class Program
 		}
 	}
 
-	static bool IsCommand(string s) { return s == "wait" || s == "click" || s == "drag" || s == "curve" || s == "show" || s == "callback"; }
+	static readonly string[] TurnNames = { "left", "right", "portrait", "faceup" };
+	static readonly DeviceOrientation[] Turns = { DeviceOrientation.LandscapeLeft, DeviceOrientation.LandscapeRight, DeviceOrientation.Portrait, DeviceOrientation.FaceUp };
+
+	static bool IsCommand(string s) { return s == "wait" || s == "click" || s == "drag" || s == "curve" || s == "turn" || s == "show" || s == "callback"; }
 }

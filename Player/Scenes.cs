@@ -8,6 +8,9 @@ using UnityEngine;
 /// </summary>
 public static partial class Scenes
 {
+	public static readonly string[] Names = { "splash", "loading", "mainMenu", "tutorial", "infoScene", "playMenu", "levelSelectionMenu",
+		"shopMenu", "buyItemMenu", "storeTeamSelection", "endScene", "announcements", "inGame" };
+
 	public static void Build(string name)
 	{
 		switch (name)

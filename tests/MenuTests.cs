@@ -226,12 +226,9 @@ public class MenuTests : PlayerFixture
 	[Fact]
 	public void AnnouncementCloseButtonReturnsToTheMainMenu()
 	{
-		Announcements.announcementBody = "New levels next week";
-		Start("announcements");
-		Assert.True(Shows("New levels next week"));
-		Host.Click(480, 320);
-		Assert.Equal("announcements", Scene);
-		Host.Click(890, 492);
+		string shown = Play("--announcement", "Cup final on Sunday", "--scene", "announcements", "show", "click", "480", "320", "show", "click", "890", "492");
+		Assert.Contains("(x:44, y:332, w:888, h:150) \"Cup final on Sunday\"", shown);
+		Assert.Contains("screen of announcements", shown.Substring(shown.LastIndexOf("screen of")));
 		Assert.Equal("mainMenu", Scene);
 	}
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Xunit;
 
 /// <summary>Runs the game in the Player's host with a save folder of its own, keeping what the host prints.</summary>
 public abstract class PlayerFixture : IDisposable
@@ -26,6 +27,17 @@ public abstract class PlayerFixture : IDisposable
 	}
 
 	protected void Start(string scene) { Host.Start(scene, m_log); }
+
+	/// <summary>Runs the Player's command line with this test's save folder; what it printed.</summary>
+	protected string Play(params string[] args)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { Assert.Equal(0, Program.Main(new[] { "--save", m_save }.Concat(args).ToArray())); }
+		finally { Console.SetOut(console); }
+		return output.ToString();
+	}
 
 	/// <summary>The texts and image names the last frame drew, one per control.</summary>
 	protected string[] Screen_() { return GUI.LastFrame.Select(c => c.ToString()).ToArray(); }

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -35,16 +37,9 @@ public class RuleTests : PlayerFixture
 	[Fact]
 	public void TheScreenTurnsWithTheDeviceOnlyForLandscapeReadings()
 	{
-		Start("mainMenu");
-		Input.deviceOrientation = DeviceOrientation.LandscapeRight;
-		Host.Wait(0.1f);
-		Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
-		Input.deviceOrientation = DeviceOrientation.FaceUp;
-		Host.Wait(0.1f);
-		Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
-		Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
-		Host.Wait(0.1f);
-		Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+		string shown = Play("--scene", "mainMenu", "turn", "right", "show", "turn", "portrait", "show", "turn", "left", "show");
+		Assert.Equal(new[] { "LandscapeRight", "LandscapeRight", "LandscapeLeft" },
+			Regex.Matches(shown, "orientation: (\\w+)").Select(m => m.Groups[1].Value));
 	}
 
 	[Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 public static class Announcements
 {
 	public static bool initialized;
-	/// <summary>The body of the latest announcement delivered; none unless a test or the host delivers one.</summary>
+	/// <summary>The body of the latest announcement delivered; none unless a test or the Player (--announcement) delivers one.</summary>
 	public static string announcementBody = string.Empty;
 	public static int wallShown;
 	static int s_earnedPoints;
