@@ -29,14 +29,10 @@ public static class Program
 				case "--scene": scene = args[++i]; break;
 				case "--announcement": Announcements.announcementBody = args[++i]; break;
 				case "--verbose": UnityEngine.Debug.verbose = true; break;
-				default: Console.Error.WriteLine(Usage); return 2;
+				default: return BadUsage();
 			}
 		}
-		if (Array.IndexOf(Scenes.Names, scene) < 0)
-		{
-			Console.Error.WriteLine(Usage);
-			return 2;
-		}
+		if (!Scenes.Exists(scene)) return BadUsage();
 		Directory.CreateDirectory(Application.persistentDataPath);
 		Host.Start(scene, Console.Out);
 		try
@@ -45,11 +41,16 @@ public static class Program
 		}
 		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
 		{
-			Console.Error.WriteLine(Usage);
-			return 2;
+			return BadUsage();
 		}
 		PlayerLoop.Send("OnApplicationQuit");
 		return PlayerLoop.Errors.Count == 0 ? 0 : 1;
+	}
+
+	static int BadUsage()
+	{
+		Console.Error.WriteLine(Usage);
+		return 2;
 	}
 
 	static SystemLanguage Language(string code)

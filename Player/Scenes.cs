@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -8,28 +9,33 @@ using UnityEngine;
 /// </summary>
 public static partial class Scenes
 {
-	public static readonly string[] Names = { "splash", "loading", "mainMenu", "tutorial", "infoScene", "playMenu", "levelSelectionMenu",
-		"shopMenu", "buyItemMenu", "storeTeamSelection", "endScene", "announcements", "inGame" };
+	/// <summary>Every scene the scripts load, by name, with what builds it.</summary>
+	static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
+	{
+		{ "splash", Splash },
+		{ "loading", Loading },
+		{ "mainMenu", () => Menu<MainMenuScript>() },
+		{ "tutorial", Tutorial },
+		{ "infoScene", () => Menu<infoScript>() },
+		{ "playMenu", () => Menu<playMenuScript>() },
+		{ "levelSelectionMenu", () => Menu<levelSelectionScript>() },
+		{ "shopMenu", () => Popups(Menu<shopMenuScript>()) },
+		{ "buyItemMenu", () => Popups(Menu<buyItemMenu>()) },
+		{ "storeTeamSelection", () => Menu<storeTeamSelectionScript>() },
+		{ "endScene", () => Menu<FinalSceneScript>() },
+		{ "announcements", () => Menu<announcementsScript>() },
+		{ "inGame", InGame },
+	};
+
+	public static IEnumerable<string> Names { get { return Builders.Keys; } }
+
+	public static bool Exists(string name) { return Builders.ContainsKey(name); }
 
 	public static void Build(string name)
 	{
-		switch (name)
-		{
-			case "splash": Splash(); break;
-			case "loading": Loading(); break;
-			case "mainMenu": Menu<MainMenuScript>(); break;
-			case "tutorial": Tutorial(); break;
-			case "infoScene": Menu<infoScript>(); break;
-			case "playMenu": Menu<playMenuScript>(); break;
-			case "levelSelectionMenu": Menu<levelSelectionScript>(); break;
-			case "shopMenu": Popups(Menu<shopMenuScript>()); break;
-			case "buyItemMenu": Popups(Menu<buyItemMenu>()); break;
-			case "storeTeamSelection": Menu<storeTeamSelectionScript>(); break;
-			case "endScene": Menu<FinalSceneScript>(); break;
-			case "announcements": Menu<announcementsScript>(); break;
-			case "inGame": InGame(); break;
-			default: throw new ArgumentException("no scene named " + name);
-		}
+		Action build;
+		if (!Builders.TryGetValue(name, out build)) throw new ArgumentException("no scene named " + name);
+		build();
 	}
 
 	/// <summary>Adds a script and gives its unset art fields blank placeholders (audio sources as components of the object).</summary>
