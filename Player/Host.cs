@@ -82,6 +82,7 @@ public static class Host
 		log.WriteLine("[{0,7:F2}s] screen of {1}:", Time.time, Application.loadedLevelName);
 		foreach (DrawnControl c in GUI.LastFrame) log.WriteLine("  " + c);
 		log.WriteLine("  orientation: {0}", Screen.orientation);
+		log.WriteLine("  analytics session: {0}", FKAnalizer.inSession ? "open" : "closed");
 		GameObject state = GameObject.Find("GameState");
 		gameState gs = state == null ? null : state.GetComponent<gameState>();
 		// Until its first frame the game state has not picked its keeper: no match to show yet.

@@ -5,13 +5,13 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The host: starts the game at a scene, then plays the commands given (wait, click, drag, turn, show, callback) as the
+/// The host: starts the game at a scene, then plays the commands given (wait, click, drag, turn, pause, resume, show, callback) as the
 /// device's touches and the engine's frames, printing each scene load and each opened URL.
 /// </summary>
 public static class Program
 {
 	static readonly string Usage = "options: --lang en|es|ch  --save DIR  --seed N  --scene NAME  --announcement TEXT  --verbose\n" +
-		"commands: wait S | click X Y | drag X1 Y1 X2 Y2 S | curve X1 Y1 XC YC X2 Y2 S | turn left|right|portrait|faceup | show | callback NAME [ARG...]   (points on the 960x640 screen, top-left origin)\n" +
+		"commands: wait S | click X Y | drag X1 Y1 X2 Y2 S | curve X1 Y1 XC YC X2 Y2 S | turn left|right|portrait|faceup | pause | resume | show | callback NAME [ARG...]   (points on the 960x640 screen, top-left origin)\n" +
 		"scenes: " + string.Join(" ", Scenes.Names);
 
 	public static int Main(string[] args)
@@ -69,6 +69,8 @@ public static class Program
 			case "drag": Host.Drag(F(a[i + 1]), F(a[i + 2]), F(a[i + 3]), F(a[i + 4]), F(a[i + 5])); return i + 6;
 			case "curve": Host.Curve(F(a[i + 1]), F(a[i + 2]), F(a[i + 3]), F(a[i + 4]), F(a[i + 5]), F(a[i + 6]), F(a[i + 7])); return i + 8;
 			case "turn": Host.Turn(Turns[Array.IndexOf(TurnNames, a[i + 1])]); return i + 2;
+			case "pause": PlayerLoop.Send("OnApplicationPause", true); return i + 1;
+			case "resume": PlayerLoop.Send("OnApplicationPause", false); return i + 1;
 			case "show": Host.Show(Console.Out); return i + 1;
 			case "callback":
 				int end = i + 2;
@@ -84,5 +86,5 @@ public static class Program
 	static readonly string[] TurnNames = { "left", "right", "portrait", "faceup" };
 	static readonly DeviceOrientation[] Turns = { DeviceOrientation.LandscapeLeft, DeviceOrientation.LandscapeRight, DeviceOrientation.Portrait, DeviceOrientation.FaceUp };
 
-	static bool IsCommand(string s) { return s == "wait" || s == "click" || s == "drag" || s == "curve" || s == "turn" || s == "show" || s == "callback"; }
+	static bool IsCommand(string s) { return s == "wait" || s == "click" || s == "drag" || s == "curve" || s == "turn" || s == "pause" || s == "resume" || s == "show" || s == "callback"; }
 }

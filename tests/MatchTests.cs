@@ -104,10 +104,15 @@ public class MatchTests : MatchFixture
 		RunUntil(gameState.GAME_STATES.GAME_STATE_FAIL, 8);
 		Assert.Equal(-4f * 1.2f, Physics.gravity.y, 3);
 
+		Inventory.selected(System.Array.Find(Inventory.getItemsOfType(ITEM_TYPE.ITEM_TYPE_BALLS), i => i.m_enchancementType == ENCHANCEMENT_TYPE.ENCHANCEMENT_TYPE_MORE_BALL_EFFECT), true);
+		StartMatch(false);
+		Assert.Equal(15f, pickingScript.s_maxBendAngle, 3);
+
 		Item precision = System.Array.Find(Inventory.getItemsOfType(ITEM_TYPE.ITEM_TYPE_BALLS), i => i.m_enchancementType == ENCHANCEMENT_TYPE.ENCHANCEMENT_TYPE_AIM_IMPROVED);
 		Inventory.selected(precision, true);
 		StartMatch(false);
 		Assert.Equal(0.5f, m_game.getStriker().GetComponent<striker>().m_noiseCoef);
+		Assert.Equal(pickingScript.MAX_BEND_ANGLE, pickingScript.s_maxBendAngle);
 	}
 
 	[Fact]

@@ -43,6 +43,13 @@ public class RuleTests : PlayerFixture
 	}
 
 	[Fact]
+	public void TheAnalyticsSessionEndsInTheBackgroundAndStartsOnReturn()
+	{
+		string shown = Play("--scene", "mainMenu", "pause", "show", "resume", "show");
+		Assert.Equal(new[] { "closed", "open" }, Regex.Matches(shown, "analytics session: (\\w+)").Select(m => m.Groups[1].Value));
+	}
+
+	[Fact]
 	public void LabelsTakeTheTextureOfTheLanguage()
 	{
 		Application.systemLanguage = SystemLanguage.Chinese;
@@ -61,6 +68,7 @@ public class RuleTests : PlayerFixture
 
 		Assert.False(Multilanguage.loadTexts("fr"));
 		Assert.Equal("es", Multilanguage.s_currentLang);
+		Assert.NotEqual("SHOP", Multilanguage.getLocalizedString("SHOP"));
 
 		Assert.True(Multilanguage.loadTexts("zh-Hans"));
 		Assert.Equal("ch", Multilanguage.s_currentLang);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +53,10 @@ public class SaveTests : IDisposable
 		itemListScript old = itemListScript.loadFromXML();
 		Item banana = old.getPowerUpOfType(ITEM_TYPE.ITEM_TYPE_POWER_UP_BANANA);
 		banana.m_instances = 7;
+		Item[] balls = old.getItemsOfType(ITEM_TYPE.ITEM_TYPE_BALLS);
+		balls[1].m_state = ITEM_STATE.ITEM_TYPE_UNLOCKED;
+		old.selected(balls[2], false);
+		old.m_items.Remove(old.getSelected(ITEM_TYPE.ITEM_TYPE_TRAINING));
 		old.m_money = 4321;
 		old.m_levels[2].setStars(3);
 		old.m_version = 0.5f;
@@ -63,6 +68,10 @@ public class SaveTests : IDisposable
 		Assert.Equal(4321, migrated.m_money);
 		Assert.Equal(3, migrated.m_levels[2].m_stars);
 		Assert.Equal(7, migrated.getPowerUpOfType(ITEM_TYPE.ITEM_TYPE_POWER_UP_BANANA).m_instances);
+		itemListScript reloaded = itemListScript.loadFromXML();
+		Assert.Equal(new[] { ITEM_STATE.ITEM_TYPE_UNLOCKED, ITEM_STATE.ITEM_TYPE_UNLOCKED, ITEM_STATE.ITEM_TYPE_SELECTED, ITEM_STATE.ITEM_TYPE_LOCKED },
+			reloaded.getItemsOfType(ITEM_TYPE.ITEM_TYPE_BALLS).Select(i => i.m_state));
+		Assert.NotNull(reloaded.getSelected(ITEM_TYPE.ITEM_TYPE_TRAINING));
 		Assert.Contains("<m_version>1</m_version>", File.ReadAllText(SavePath));
 	}
 

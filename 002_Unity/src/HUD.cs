@@ -296,7 +296,7 @@ public class HUD : MonoBehaviour {
 				{
 					if (m_lifeAnimTime < 0.3f * (m_lifes.Length - 1))
 					{
-						m_lifeAnimTime += Time.deltaTime;
+						if (Event.current.type == EventType.Repaint) m_lifeAnimTime += Time.deltaTime;
 						currentAnim = Mathf.Min(m_lifes.Length - 1, (int)(m_lifeAnimTime/0.3f));
 					}
 					else
@@ -369,7 +369,8 @@ public class HUD : MonoBehaviour {
 		{
 			// In goalkeeper mode the lit whistle shakes for 2 s after the kick and then vanishes.
 			// Random.Range(int,int) excludes its upper bound, so offsets are -3..2.
-			m_whistleTime += Time.deltaTime;
+			// OnGUI runs for several events a frame; the clock advances on the repaint alone.
+			if (Event.current.type == EventType.Repaint) m_whistleTime += Time.deltaTime;
 			int middle = 0;
 			int rand = 0;
 			

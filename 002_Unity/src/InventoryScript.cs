@@ -63,11 +63,11 @@ public class InventoryScript : MonoBehaviour
 	{
 	    if (pause)
 		{
-	        FKAnalizer.onStartSession(FKConstants.FLURRY_ANDROID_KEY);
+	        FKAnalizer.onEndSession();
 		}
 	    else
 		{
-	        FKAnalizer.onEndSession();
+	        FKAnalizer.onStartSession(FKConstants.FLURRY_ANDROID_KEY);
 		}
 	}
 

@@ -27,8 +27,7 @@ public class Multilanguage : MonoBehaviour
 				// Loading English first gives getLocalizedString a key list to match against.
 				loadTexts("en");
 			}
-			s_texts = new List<string>();
-			texts = s_texts;
+			texts = new List<string>();
 		}
 		
 		try 
@@ -50,8 +49,9 @@ public class Multilanguage : MonoBehaviour
 				texts.Add(text);
 			}
 
-			// The language is set only after the whole file has been read, so a failed load keeps
-			// the previous one.
+			// The texts and language are set only after the whole file has been read, so a failed
+			// load keeps the previous ones.
+			if (texts != s_defaultTexts) s_texts = texts;
 			s_currentLang = lang;
 		
 			return true;

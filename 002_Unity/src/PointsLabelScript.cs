@@ -83,7 +83,7 @@ public class PointsLabelScript : MonoBehaviour
 		
 		if (m_pulse)
 		{
-			m_pulse.enabled = activate;
+			m_pulse.enabled = m_active;
 		}
 	}
 }

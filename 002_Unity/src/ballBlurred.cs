@@ -24,9 +24,9 @@ public class ballBlurred : MonoBehaviour
 		m_positions[m_index] = transform.position;
 		m_index = (m_index+1)%m_positions.Length;
 		
-		int auxIndex = m_index;
-		// Walks backwards from the newest slot, so m_balls[0] lands on the current position and
-		// later ghosts on older ones.
+		int auxIndex = (m_index + m_positions.Length - 1) % m_positions.Length;
+		// Walks backwards from the slot before the newest, so m_balls[0] lands on the previous
+		// position and later ghosts on older ones.
 		for (int i = 0; i < m_balls.Length; i++)
 		{
 			auxIndex--;

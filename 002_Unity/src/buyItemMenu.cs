@@ -178,8 +178,8 @@ public class buyItemMenu : MonoBehaviour
 		if (m_waitingInApp && (Time.time - m_waitTime) > 0.4f)
         {
             m_waitIndex = (m_waitIndex + 1) % m_waitIcon.Length;
+            m_totalWaitTime += Time.time - m_waitTime;
             m_waitTime = Time.time;
-            m_totalWaitTime += Time.deltaTime;
             if (m_totalWaitTime > 30.0f)
             {
                 m_totalWaitTime = 0;

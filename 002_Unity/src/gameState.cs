@@ -353,6 +353,7 @@ public class gameState : MonoBehaviour
         striker strikerScript = m_striker.GetComponent<striker>();
         m_gravityCoef = 1.0f;
         strikerScript.m_noiseCoef = 1.0f;
+        pickingScript.s_maxBendAngle = pickingScript.MAX_BEND_ANGLE;
 
         PhysicMaterial ballPhysicMaterial = m_ball.collider.material;
         ballPhysicMaterial.bounciness = m_ballScript.m_originalBounciness;
@@ -483,7 +484,7 @@ public class gameState : MonoBehaviour
                     break;
                 case ENCHANCEMENT_TYPE.ENCHANCEMENT_TYPE_FASTER_BALL_AND_MORE_BALL_EFFECT:
                     m_gravityCoef *= (100.0f + shoes.m_enchancementPercentage) / 100.0f;
-                    pickingScript.s_maxBendAngle += 10.0f * (100.0f + ball.m_enchancementPercentage) / 100.0f;
+                    pickingScript.s_maxBendAngle += 10.0f * shoes.m_enchancementPercentage / 100.0f;
 
                     m_fireTrajectoryMaterial.SetColor("_TintColor", effectColor);
                     m_trajectoryMaterial = m_fireTrajectoryMaterial;

@@ -177,12 +177,11 @@ public class itemListScript
     #endregion
 
     /// <summary>
-    /// Matches by m_id and returns the first index, or -1 if absent. It reads it.m_id, so a null
-    /// item throws.
+    /// Matches by m_id and returns the first index, or -1 if absent; a null item is absent.
     /// </summary>
     private static int getItemInList(Item it,itemListScript list)
     {
-        for (int i = 0; i < list.m_items.Count; i++)
+        for (int i = 0; it != null && i < list.m_items.Count; i++)
         {
             Item tmpIt = list.m_items[i];
             if (tmpIt.m_id == it.m_id)
@@ -269,9 +268,9 @@ public class itemListScript
 					for(int i=0; i<tmp.m_items.Count; i++)
 					{
 						Item itUser = tmp.m_items[i];
-						// Only items with instances carried; items with zero instances keep the
-						// default's state even if unlocked in the save.
-						if(itUser!=null && itUser.m_instances!=0)
+						// Items with instances, and items owned in the save, are carried; the rest
+						// keep the default's state.
+						if(itUser!=null && (itUser.m_instances!=0 || itUser.m_state!=ITEM_STATE.ITEM_TYPE_LOCKED))
 						{
 							int itemIndex = itemListScript.getItemInList(itUser,oldVersion);
 							if(itemIndex>=0)
@@ -287,49 +286,48 @@ public class itemListScript
 					oldVersion.m_totalScore = tmp.m_totalScore;
 					
 					int index;
-					// A selected field left null in the save makes getItemInList throw, which
-					// lands in the catch and replaces the save with the unmigrated default.
+					// A slot with nothing selected in the save is skipped.
 					index = itemListScript.getItemInList(tmp.m_ballSelected,oldVersion);
 					if(index>=0)
 					{
-						oldVersion.m_ballSelected = oldVersion.m_items[index];
+						oldVersion.selected(oldVersion.m_items[index],false);
 					}
 					index = itemListScript.getItemInList(tmp.m_gloveSelected,oldVersion);
 					if(index>=0)
 					{
-						oldVersion.m_gloveSelected = oldVersion.m_items[index];
+						oldVersion.selected(oldVersion.m_items[index],false);
 					}
 					index = itemListScript.getItemInList(tmp.m_shoesSelected,oldVersion);
 					if(index>=0)
 					{
-						oldVersion.m_shoesSelected = oldVersion.m_items[index];
+						oldVersion.selected(oldVersion.m_items[index],false);
 					}
 					index = itemListScript.getItemInList(tmp.m_trainingSelected,oldVersion);
 					if(index>=0)
 					{
-						oldVersion.m_trainingSelected = oldVersion.m_items[index];
+						oldVersion.selected(oldVersion.m_items[index],false);
 					}
 					
 					index = itemListScript.getItemInList(tmp.m_obvetraGoalKeeperKitSelected,oldVersion);
 					if(index>=0)
 					{
-						oldVersion.m_obvetraGoalKeeperKitSelected = oldVersion.m_items[index];
+						oldVersion.selected(oldVersion.m_items[index],false);
 					}
 					index = itemListScript.getItemInList(tmp.m_obvetraPlayersKitSelected,oldVersion);
 					if(index>=0)
 					{
-						oldVersion.m_obvetraPlayersKitSelected = oldVersion.m_items[index];
+						oldVersion.selected(oldVersion.m_items[index],false);
 					}
 					
 					index = itemListScript.getItemInList(tmp.m_jaldavelGoalKeeperKitSelected,oldVersion);
 					if(index>=0)
 					{
-						oldVersion.m_jaldavelGoalKeeperKitSelected = oldVersion.m_items[index];
+						oldVersion.selected(oldVersion.m_items[index],false);
 					}
 					index = itemListScript.getItemInList(tmp.m_jaldavelPlayersKitSelected,oldVersion);
 					if(index>=0)
 					{
-						oldVersion.m_jaldavelPlayersKitSelected = oldVersion.m_items[index];
+						oldVersion.selected(oldVersion.m_items[index],false);
 					}
 					
 					

@@ -156,9 +156,9 @@ public class pauseMenu : MonoBehaviour
 				if(Input.touchCount > 0)
 				{
 					Vector2 touchPos = Input.touches[0].position;
-					// Touch positions start at the bottom-left and GUI positions at the top-left,
-					// so y is flipped.
-					touchPos.y = REFERENCE_HEIGHT - touchPos.y;
+					// Touch positions are screen pixels from the bottom-left and GUI positions
+					// reference units from the top-left, so both are scaled and y is flipped.
+					touchPos = new Vector2(touchPos.x / m_horizontalFactor, REFERENCE_HEIGHT - touchPos.y / m_verticalFactor);
 					if(tButtonRect.Contains(touchPos))
 						tButtonRect = new Rect(btnX + (btnW * 0.1f), btnY + (m_textH * 0.1f), btnW * 0.8f, m_textH * 0.8f);
 				}

@@ -125,12 +125,13 @@ public class pickingScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Needs at least one sample, or indexing item 0 fails. Returns a bend in degrees, signed by
-    /// the side of the screen.
+    /// Returns a bend in degrees, signed by the side of the screen; none when a release came
+    /// before any physics step sampled the drag.
     /// </summary>
     float calculateBend()
     {
         int n = m_touchPaths.Count;
+        if (n == 0) return 0.0f;
         
         Vector3 a = (Vector3)m_touchPaths[0];
         Vector3 b = (Vector3)m_touchPaths[n - 1] - a;
