@@ -264,30 +264,30 @@ public class MainMenuScript : MonoBehaviour
 			break;
 		}
 		
-		Texture2D btn1 = m_musicTexture;
-		Texture2D btn2 = m_soundTexture;
+		Texture2D musicButton = m_musicTexture;
+		Texture2D soundButton = m_soundTexture;
 		
 		if (!gameState.isMusicActive())
 		{
-			btn1 = m_musicTextureOff;
+			musicButton = m_musicTextureOff;
 		}
 
 		if (Multilanguage.s_currentLang == "ch") 
 		{
 			if (!gameState.isSoundActive())
 			{
-				btn2 = m_soundTextureOffChinese;
+				soundButton = m_soundTextureOffChinese;
 			}
 			else
 			{
-				btn2 = m_soundTextureChinese;
+				soundButton = m_soundTextureChinese;
 			}
 		}
 		else
 		{
 			if (!gameState.isSoundActive())
 			{
-				btn2 = m_soundTextureOff;
+				soundButton = m_soundTextureOff;
 			}
 		}
 	
@@ -295,7 +295,7 @@ public class MainMenuScript : MonoBehaviour
 		result = drawFrame (SETTING_FRAME_X, FRAMES_Y, FRAMES_W, FRAMES_H, m_settingsTexture, m_glossSettingsTexture,
 		                    SETTING_FRAME_BUTTONS_X, FRAME_BUTTONS_SIZE,
 		                    new float[] {FACEBOOK_BUTTON_Y, TWEETER_BUTTON_Y, YOUTUBE_BUTTON_Y, WWW_BUTTON_Y}, 
-		                    new Texture2D[] {btn1, btn2, m_moreGamesTexture, m_helpTexture});
+		                    new Texture2D[] {musicButton, soundButton, m_moreGamesTexture, m_helpTexture});
 		
 		switch (result)
 		{

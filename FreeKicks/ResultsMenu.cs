@@ -135,10 +135,7 @@ public class ResultsMenu : MonoBehaviour
 					m_soundTimer += Time.deltaTime;
 					if (gameState.isSoundActive() && m_soundTimer > 0.5f)
 					{
-						if (gameState.isSoundActive())
-						{
-							audio.PlayOneShot(m_cashAudio);
-						}
+						audio.PlayOneShot(m_cashAudio);
 						m_soundTimer = 0;
 					}
 				}
@@ -180,7 +177,7 @@ public class ResultsMenu : MonoBehaviour
 			// appear.
 			case 3: 	//play sound one shot
 				m_stateCount = 4;
-				if (gameState.isSoundActive() && gameState.isSoundActive())
+				if (gameState.isSoundActive())
 				{
 					if (m_gameState.m_stars == 0)
 					{
@@ -402,10 +399,8 @@ public class ResultsMenu : MonoBehaviour
 
 			for (int i = 0; i < textsNum; ++i)
 			{
-				GUIStyle style = m_style;
-				style = m_styleBlack;
 				Rect texRect = new Rect(xPos, yPos, texWidth, m_textH);
-				GUI.Label(texRect, texts[i], style);
+				GUI.Label(texRect, texts[i], m_styleBlack);
 				xPos += texWidth;
 			}
 		}

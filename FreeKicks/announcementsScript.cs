@@ -6,8 +6,8 @@ public class announcementsScript : MonoBehaviour
 {
 	#region constants
 	
-	const float m_width = 960.0f;
-	const float m_height = 640.0f;
+	const float REFERENCE_WIDTH = 960.0f;
+	const float REFERENCE_HEIGHT = 640.0f;
 	#endregion
 	
 	#region public members
@@ -29,8 +29,8 @@ public class announcementsScript : MonoBehaviour
 	void Start ()
 	{
 		// The same 960x640 reference as every other screen.
-		ratio_width = Screen.width / m_width;
-		ratio_height = Screen.height / m_height;
+		ratio_width = Screen.width / REFERENCE_WIDTH;
+		ratio_height = Screen.height / REFERENCE_HEIGHT;
 		announcement_body = Announcements.announcementBody;
 	}
 	

@@ -11,19 +11,19 @@ public class buyItemMenu : MonoBehaviour
 	private const float BOTTOM_X = 0.0f;
 	private const float BOTTOM_W = 960.0f;
 	private const float BOTTOM_H = 100.0f;
-	private const float BOTTOM_Y = 640.0f - 100.0f;
+	private const float BOTTOM_Y = REFERENCE_HEIGHT - BOTTOM_H;
 	private const float BKG_X = 0.0f;
 	private const float BKG_Y = 100.0f;
 	private const float BKG_W = 960.0f;
 	private const float BKG_H = 440.0f;
-	private const float BBVA_X = 960.0f - 100.0f - (14.0f * 2.0f);
+	private const float BBVA_X = REFERENCE_WIDTH - BBVA_W - (14.0f * 2.0f);
 	private const float BBVA_Y = 16.0f;
 	private const float BBVA_W = 100f;
 	private const float BBVA_H = 78f;
-	private const float COIN_X = 960f - 170.0f;
+	private const float COIN_X = REFERENCE_WIDTH - 170.0f;
 	private const float COIN_Y = 28.0f;
 	private const float COIN_SIZE = 40.0f;
-	private const float SCORE_X = 960f - 290.0f;
+	private const float SCORE_X = REFERENCE_WIDTH - 290.0f;
 	private const float SCORE_W = 120.0f;
 	private const float HOME_X = 20.0f;
 	private const float HOME_Y = 12.0f;
@@ -31,7 +31,7 @@ public class buyItemMenu : MonoBehaviour
 	private const float HOME_H = 92.0f;
 	private const float ITEMS_AREA_X = 20.0f;
 	private const float ITEMS_AREA_Y = 130.0f;
-	private const float ITEMS_AREA_W = 960.0f - (20.0f * 2.0f);
+	private const float ITEMS_AREA_W = REFERENCE_WIDTH - (ITEMS_AREA_X * 2.0f);
 	private const float ITEMS_AREA_H = 400.0f;
 	private const float ICONS_W = 160.0f;
 	private const float ICONS_H = 130.0f;
@@ -111,7 +111,7 @@ public class buyItemMenu : MonoBehaviour
 		m_bottomStyle = new GUIStyle();
 		m_bottomStyle.normal.background = m_bottomTexture;
 				
-		m_horizontalFactor = (float)Screen.width / REFERENCE_WIDTH;
+		m_horizontalFactor = Screen.width / REFERENCE_WIDTH;
 		m_verticalFactor = Screen.height / REFERENCE_HEIGHT;
 		
 		m_inventory = InventoryScript.getInventory ();
@@ -293,9 +293,9 @@ public class buyItemMenu : MonoBehaviour
 		GUI.Label (new Rect(COIN_X,COIN_Y,COIN_SIZE,COIN_SIZE),m_coin,m_style);
 		
 		//money
-		GUI.Label (new Rect(SCORE_X,0,SCORE_W,100),string.Empty + m_inventory.m_money,m_style);
+		GUI.Label (new Rect(SCORE_X,TOP_Y,SCORE_W,TOP_H),string.Empty + m_inventory.m_money,m_style);
 		
-		Rect boton = new Rect (HOME_X, HOME_Y, HOME_W,HOME_H);
+		Rect homeRect = new Rect (HOME_X, HOME_Y, HOME_W,HOME_H);
 		bool canPress = false;
 		
 		if (!inAppManager.getInstance().isBillingSupported())
@@ -311,7 +311,7 @@ public class buyItemMenu : MonoBehaviour
 			}
 		}
 		
-		if (GUI.Button (boton, m_home, m_style))
+		if (GUI.Button (homeRect, m_home, m_style))
 		{
 			if (s_type != ITEM_TYPE.ITEM_TYPE_COINS || 
 				inAppManager.getInstance ().getState () != inAppManager.IN_APP_STATES.IN_APP_STATE_BUYING_ITEM) 
@@ -342,7 +342,7 @@ public class buyItemMenu : MonoBehaviour
 				
 				GUILayout.BeginHorizontal(string.Empty);
 				
-				if (GUILayout.Button(item.getImage(),m_styleButtons,GUILayout.Width(ICONS_W),GUILayout.Height(130.0f)))
+				if (GUILayout.Button(item.getImage(),m_styleButtons,GUILayout.Width(ICONS_W),GUILayout.Height(ICONS_H)))
 				{
 					if (canPress && !m_greenPopUpVisible && !m_redPopUpVisible && !m_failAppPopUpVisible)
 					{				
@@ -364,7 +364,7 @@ public class buyItemMenu : MonoBehaviour
 				case ITEM_TYPE.ITEM_TYPE_POWER_UP_BANANA:
 				case ITEM_TYPE.ITEM_TYPE_POWER_UP_CROWD:
 				case ITEM_TYPE.ITEM_TYPE_POWER_UP_ENERGY_DRINK:
-					if (GUILayout.Button(new GUIContent(string.Empty + item.m_price, m_coin),m_styleButtonsYellow, new GUILayoutOption[]{GUILayout.Width(NAMES_W), GUILayout.Height(130.0f)}))
+					if (GUILayout.Button(new GUIContent(string.Empty + item.m_price, m_coin),m_styleButtonsYellow, new GUILayoutOption[]{GUILayout.Width(NAMES_W), GUILayout.Height(ICONS_H)}))
 					{
 						if (canPress && !m_greenPopUpVisible && !m_redPopUpVisible && !m_failAppPopUpVisible)
 						{
@@ -379,7 +379,7 @@ public class buyItemMenu : MonoBehaviour
 					{
 						buttonStyle = m_styleButtonsFree;
 					}
-					if (GUILayout.Button(new GUIContent(string.Empty),buttonStyle, new GUILayoutOption[]{GUILayout.Width(NAMES_W), GUILayout.Height(130.0f)}))
+					if (GUILayout.Button(new GUIContent(string.Empty),buttonStyle, new GUILayoutOption[]{GUILayout.Width(NAMES_W), GUILayout.Height(ICONS_H)}))
 					{
 						if (canPress && !m_greenPopUpVisible && !m_redPopUpVisible && !m_failAppPopUpVisible)
 						{
@@ -391,7 +391,7 @@ public class buyItemMenu : MonoBehaviour
 					switch (item.m_state)
 					{
 					case ITEM_STATE.ITEM_TYPE_SELECTED:
-						if (GUILayout.Button(new GUIContent(Multilanguage.getLocalizedString("SELECTED")),m_styleButtonsGreen, new GUILayoutOption[]{GUILayout.Width(NAMES_W), GUILayout.Height(130.0f)}))
+						if (GUILayout.Button(new GUIContent(Multilanguage.getLocalizedString("SELECTED")),m_styleButtonsGreen, new GUILayoutOption[]{GUILayout.Width(NAMES_W), GUILayout.Height(ICONS_H)}))
 						{
 							if (canPress && !m_greenPopUpVisible && !m_redPopUpVisible && !m_failAppPopUpVisible)
 							{
@@ -400,7 +400,7 @@ public class buyItemMenu : MonoBehaviour
 						}
 						break;
 					case ITEM_STATE.ITEM_TYPE_UNLOCKED:
-						if (GUILayout.Button(new GUIContent(Multilanguage.getLocalizedString("SELECT")),m_styleButtonsOrange, new GUILayoutOption[]{GUILayout.Width(NAMES_W), GUILayout.Height(130.0f)}))
+						if (GUILayout.Button(new GUIContent(Multilanguage.getLocalizedString("SELECT")),m_styleButtonsOrange, new GUILayoutOption[]{GUILayout.Width(NAMES_W), GUILayout.Height(ICONS_H)}))
 						{
 							if (canPress && !m_greenPopUpVisible && !m_redPopUpVisible && !m_failAppPopUpVisible)
 							{
@@ -409,7 +409,7 @@ public class buyItemMenu : MonoBehaviour
 						}
 						break;
 					case ITEM_STATE.ITEM_TYPE_LOCKED:
-						if (GUILayout.Button(new GUIContent(string.Empty + item.m_price, m_coin),m_styleButtonsYellow, new GUILayoutOption[]{GUILayout.Width(NAMES_W), GUILayout.Height(130.0f)}))
+						if (GUILayout.Button(new GUIContent(string.Empty + item.m_price, m_coin),m_styleButtonsYellow, new GUILayoutOption[]{GUILayout.Width(NAMES_W), GUILayout.Height(ICONS_H)}))
 						{
 							if (canPress && !m_greenPopUpVisible && !m_redPopUpVisible && !m_failAppPopUpVisible)
 							{
@@ -423,7 +423,7 @@ public class buyItemMenu : MonoBehaviour
 				}
 
 				
-				GUILayout.Label(Multilanguage.getLocalizedString(item.m_description),m_styleButtons,GUILayout.Width(DESCRIPTIONS_W),GUILayout.Height(130.0f));
+				GUILayout.Label(Multilanguage.getLocalizedString(item.m_description),m_styleButtons,GUILayout.Width(DESCRIPTIONS_W),GUILayout.Height(ICONS_H));
 					
 				GUILayout.EndHorizontal();
 			}

@@ -70,8 +70,8 @@ public class infoScript : MonoBehaviour {
 		m_bottomStyle.normal.background = m_bottomTexture;
 
 		// Factors are computed once here, so a resolution change after Start is not picked up.
-		// Example: 1136x640 gives 1136/960 ≈ 1.183 across and 640/640 = 1.0 down, so a non-4:3…
-		// rather a non-3:2 screen stretches the layout unevenly.
+		// Example: 1136x640 gives 1136/960 ≈ 1.183 across and 640/640 = 1.0 down, so a non-3:2
+		// screen stretches the layout unevenly.
 		m_horizontalFactor = Screen.width / REFERENCE_WIDTH;
 		m_verticalFactor = Screen.height / REFERENCE_HEIGHT;
 	}

@@ -106,7 +106,7 @@ public class levelSelectionScript : MonoBehaviour {
 			
 		//COINS / SCORE
 		GUI.Label(new Rect(COIN_X, COIN_Y, COIN_SIZE, COIN_SIZE), m_coin, m_style);
-		GUI.Label(new Rect(SCORE_X, 0, SCORE_W, TOP_H), string.Empty+m_inventory.m_money, m_style);
+		GUI.Label(new Rect(SCORE_X, TOP_Y, SCORE_W, TOP_H), string.Empty+m_inventory.m_money, m_style);
 		
 		//HOME BUTTON
 		Rect homeButtonRect = new Rect(HOME_X,HOME_Y,HOME_W,HOME_H);
@@ -160,8 +160,7 @@ public class levelSelectionScript : MonoBehaviour {
 		const float STAR_H = COIN_SIZE;
 		const float STARS_OFFSET = 30;
 		
-		Rect rect; 
-		rect = new Rect(x,y,w,h);
+		Rect rect = new Rect(x,y,w,h);
 		
 		if(Input.touchCount>0)
 	    {

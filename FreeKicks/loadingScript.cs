@@ -20,13 +20,13 @@ public class loadingScript : MonoBehaviour {
 	public GUIStyle m_style2;
 
 	public string[] m_tips;
-	private string m_string;
+	private string m_tip;
 	
 	void Start () {
 		
 		// Tip is picked before the load starts; m_tips needs at least one entry or indexing
 		// throws.
-		m_string = Multilanguage.getLocalizedString(m_tips[Random.Range(0,m_tips.Length)]);
+		m_tip = Multilanguage.getLocalizedString(m_tips[Random.Range(0,m_tips.Length)]);
 		
 		// Load is requested at the start of Start, while the tip and background are still being
 		// set up.
@@ -64,6 +64,6 @@ public class loadingScript : MonoBehaviour {
         GUI.matrix = matrix;
 		
 		GUI.Label( new Rect(0, 0, REFERENCE_WIDTH, REFERENCE_HEIGHT), string.Empty, m_style );
-		GUI.Label( new Rect(TIP_X, TIP_Y, TIP_W, TIP_H), m_string, m_style2 );
+		GUI.Label( new Rect(TIP_X, TIP_Y, TIP_W, TIP_H), m_tip, m_style2 );
 	}
 }

@@ -73,7 +73,7 @@ public class shopMenuScript : MonoBehaviour
 	private const float SHOES_BUTTON_W	= 200.0f;
 	private const float SHOES_BUTTON_H	= 150.0f;
 	private const float BALLS_BUTTON_X	= 380.0f;
-	private const float GLOBES_BUTTON_X	= 640.0f;
+	private const float GLOVES_BUTTON_X	= 640.0f;
 	private const float CLOTHES_BUTTON_Y= 340.0f;
 	
 	private const float COINS_BUTTON_X	= 380.0f;
@@ -143,9 +143,9 @@ public class shopMenuScript : MonoBehaviour
 	
 	void OnGUI()
 	{
-		Matrix4x4 svMat = Matrix4x4.identity;
-		svMat *= Matrix4x4.Scale(new Vector3(m_horizontalFactor,m_verticalFactor, 1));
-		GUI.matrix = svMat;
+		Matrix4x4 matrix = Matrix4x4.identity;
+		matrix *= Matrix4x4.Scale(new Vector3(m_horizontalFactor,m_verticalFactor, 1));
+		GUI.matrix = matrix;
 		
 		GUI.Label(new Rect(TOP_X, TOP_Y, TOP_W, TOP_H), Multilanguage.getLocalizedString("SHOP"), m_topStyle);
 		GUI.Label(new Rect(DORNETEC_X, DORNETEC_Y, DORNETEC_W, DORNETEC_H), m_dornetecLogo, m_style);
@@ -183,7 +183,7 @@ public class shopMenuScript : MonoBehaviour
 				gameObject.GetComponent<CameraFade>().StartFade(Color.black, 1.0f, "buyItemMenu");
 			}
 			
-			if(drawButton(GLOBES_BUTTON_X, SHOES_BUTTON_Y, SHOES_BUTTON_W, SHOES_BUTTON_H, m_globesTexture) && !m_waitingInApp)
+			if(drawButton(GLOVES_BUTTON_X, SHOES_BUTTON_Y, SHOES_BUTTON_W, SHOES_BUTTON_H, m_globesTexture) && !m_waitingInApp)
 			{
 				buyItemMenu.s_type = ITEM_TYPE.ITEM_TYPE_GLOVES;
 				gameObject.GetComponent<CameraFade>().StartFade(Color.black, 1.0f, "buyItemMenu");
@@ -203,7 +203,7 @@ public class shopMenuScript : MonoBehaviour
 		
 			// The full version offer is shown only while it has not been bought yet.
 			if(!m_inventory.m_fullApp)
-				if(drawButton(GLOBES_BUTTON_X, CLOTHES_BUTTON_Y, SHOES_BUTTON_W, SHOES_BUTTON_H, m_fullVersionTexture) && !m_waitingInApp && !m_showConfirmation)
+				if(drawButton(GLOVES_BUTTON_X, CLOTHES_BUTTON_Y, SHOES_BUTTON_W, SHOES_BUTTON_H, m_fullVersionTexture) && !m_waitingInApp && !m_showConfirmation)
 				{
 					m_showConfirmation = true;
 				}

@@ -108,9 +108,9 @@ public class storeTeamSelectionScript : MonoBehaviour
 	
 	void OnGUI()
 	{
-		Matrix4x4 svMat = Matrix4x4.identity;
-		svMat *= Matrix4x4.Scale(new Vector3(m_horizontalFactor,m_verticalFactor, 1));
-		GUI.matrix = svMat;
+		Matrix4x4 matrix = Matrix4x4.identity;
+		matrix *= Matrix4x4.Scale(new Vector3(m_horizontalFactor,m_verticalFactor, 1));
+		GUI.matrix = matrix;
 		
 		GUI.Label(new Rect(TOP_X, TOP_Y, TOP_W, TOP_H), Multilanguage.getLocalizedString("TEAM"), m_topStyle);
 		GUI.Label(new Rect(DORNETEC_X, DORNETEC_Y, DORNETEC_W, DORNETEC_H), m_dornetecLogo, m_style);
