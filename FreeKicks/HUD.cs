@@ -115,12 +115,12 @@ public class HUD : MonoBehaviour {
 	/// Returns the picked power-up after the inventory consumes it. The selection is cleared so the
 	/// same pick is not consumed twice. Returns null when nothing is picked.
 	/// </summary>
-	public static Item compsumePowerUp()
+	public static Item consumePowerUp()
 	{
 		if (s_itemSelected != null)
 		{
 			Item toReturn = s_itemSelected;
-			InventoryScript.getInventory().compsumePowerUp(s_itemSelected);
+			InventoryScript.getInventory().consumePowerUp(s_itemSelected);
 			s_itemSelected = null;
 			m_selected = -1;
 			return toReturn;
@@ -285,7 +285,7 @@ public class HUD : MonoBehaviour {
 				int lifeC = 0;
 				int lifeR = 0;
 				int currentAnim = 0;
-				int currentFails = m_gameState.getSrikerFails();
+				int currentFails = m_gameState.getStrikerFails();
 				// A new fail count restarts the life animation at frame 0. After that the frame
 				// advances every 0.3 s and holds on the last one, so 4 frames finish after 0.9 s.
 				if (m_prevFails != currentFails) {
@@ -306,7 +306,7 @@ public class HUD : MonoBehaviour {
 				}
 				// Lives already lost show the last frame and the newest one plays. Fail counts
 				// outside 1-3 leave all three lives at frame 0.
-				switch(m_gameState.getSrikerFails()) {
+				switch(m_gameState.getStrikerFails()) {
 				case 1:
 					lifeL = currentAnim;
 					break;
@@ -356,7 +356,7 @@ public class HUD : MonoBehaviour {
 			{
 				if(GUI.Button(new Rect(m_margin, -12, size, size) , m_buttonWhistleTextureOff, m_style))
 				{
-					m_gameState.GetComponent<gameState>().setState(gameState.GAME_STATES.GAME_STATE_WAITING_FOR_KICK);
+					m_gameState.setState(gameState.GAME_STATES.GAME_STATE_WAITING_FOR_KICK);
 					m_whistleTime = 0.0f;
 					if (gameState.isSoundActive())
 					{
@@ -371,14 +371,14 @@ public class HUD : MonoBehaviour {
 			// Random.Range(int,int) excludes its upper bound, so offsets are -3..2.
 			// OnGUI runs for several events a frame; the clock advances on the repaint alone.
 			if (Event.current.type == EventType.Repaint) m_whistleTime += Time.deltaTime;
-			int middle = 0;
-			int rand = 0;
+			int offsetX = 0;
+			int offsetY = 0;
 			
 			if (m_whistleTime < 2.0f)
 			{
-				middle = Random.Range(-3, 3);
-				rand = Random.Range(-3, 3);
-				GUI.Label(new Rect(m_margin + middle, -12 + rand, size, size) ,m_buttonWhistleTextureOn, m_style);
+				offsetX = Random.Range(-3, 3);
+				offsetY = Random.Range(-3, 3);
+				GUI.Label(new Rect(m_margin + offsetX, -12 + offsetY, size, size) ,m_buttonWhistleTextureOn, m_style);
 			}
 		}
 	}

@@ -20,7 +20,6 @@ public class PointsLabelScript : MonoBehaviour
 	void Start () 
 	{
 		m_originalPosition = transform.position;
-		m_pulse = null;
 		m_pulse = this.GetComponent<PulseGOScript>();
 		m_initialScale = transform.localScale.x;
 		activate(false);
@@ -48,8 +47,8 @@ public class PointsLabelScript : MonoBehaviour
 	
 	public void setText(string s)
 	{
-		TextMesh s1 = this.GetComponent<TextMesh>();
-		s1.text = s ;
+		TextMesh textMesh = this.GetComponent<TextMesh>();
+		textMesh.text = s ;
 	}
 
 	public void activate(bool activate)

@@ -17,18 +17,18 @@ public class animatedTextures : MonoBehaviour
 		m_movieFrames = new Texture[m_size];
 		for (int i = 0; i < m_size; i++)
 		{
-			string indexText;
+			string frameName;
 			if (i < 10)
 			{
 				// Indices below 10 get a leading zero, so frames are expected as name00..name09,
 				// name10 and up.
-				indexText = string.Empty + m_textureNames + "0" + i;
+				frameName = m_textureNames + "0" + i;
 			}
 			else
 			{
-				indexText = string.Empty + m_textureNames + i;
+				frameName = m_textureNames + i;
 			}
-			m_movieFrames[i] = (Texture2D)Resources.Load(indexText);
+			m_movieFrames[i] = (Texture2D)Resources.Load(frameName);
 		}
 		m_index = 0;
 		

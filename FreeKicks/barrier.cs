@@ -194,10 +194,10 @@ public class barrier : MonoBehaviour
 
 		case BarrierStates.BARRIER_STATE_IDLE:	
 				
-				Vector3 deplasament = m_targetPosition - transform.position;
+				Vector3 displacement = m_targetPosition - transform.position;
 				// Each frame covers deltaTime of the remaining gap. A 1.0 gap at 60 fps closes by
 				// about 0.017, so the target is approached but never exactly met.
-				transform.position = transform.position + deplasament * 1 * Time.deltaTime;
+				transform.position = transform.position + displacement * Time.deltaTime;
 
 
 

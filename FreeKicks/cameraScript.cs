@@ -18,7 +18,7 @@ public class cameraScript : MonoBehaviour
 	
 	private CRSpline m_spline;
 	private float m_t;
-	private float mTotalTime;
+	private float m_totalTime;
 	public Transform[] m_nodes;
 	public bool m_traveling;
 	private Quaternion m_finalRotation;
@@ -59,7 +59,7 @@ public class cameraScript : MonoBehaviour
 				nodes[index] = m_nodes[i].position;
 				index += 1;
 			}
-			mTotalTime = TOTAL_TIME_PRESENTATION;
+			m_totalTime = TOTAL_TIME_PRESENTATION;
 		}
 		else
 		{
@@ -68,7 +68,7 @@ public class cameraScript : MonoBehaviour
 			{
 				nodes[i] = m_nodes[i].position;
 			}
-			mTotalTime = TOTAL_TIME;
+			m_totalTime = TOTAL_TIME;
 		}
 		m_spline.SetPoints(nodes);
 		
@@ -79,7 +79,7 @@ public class cameraScript : MonoBehaviour
     public void Update()
 	{
 		// After the fly-by, the camera follows or orbits; before that it moves along the spline.
-		if (m_t > mTotalTime)
+		if (m_t > m_totalTime)
 		{
 	        if (m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_WAITING_FOR_KICK)
 	        {
@@ -101,7 +101,7 @@ public class cameraScript : MonoBehaviour
 	                Vector3 deltaLookAt = m_lookAtPos.position -transform.position;
 	                if (Vector3.Dot(delta,deltaLookAt)>0)
 	                {
-	                    transform.position += 0.01f * delta - 0.001f*m_ball.rigidbody.velocity + Vector3.up*1.0f*Time.deltaTime;
+	                    transform.position += 0.01f * delta - 0.001f*m_ball.rigidbody.velocity + Vector3.up*Time.deltaTime;
 			            transform.LookAt(m_lookAtPos.position);
 	                }
 	            }
@@ -114,18 +114,18 @@ public class cameraScript : MonoBehaviour
 			// A first click skips to just past 35% of the path; a second click ends it.
 			if (Input.GetMouseButtonUp(0))
 			{
-				if (m_t <= (mTotalTime*0.35f))
+				if (m_t <= (m_totalTime*0.35f))
 				{
-					m_t = (mTotalTime*0.35f)+0.1f;	
+					m_t = (m_totalTime*0.35f)+0.1f;	
 				}
 				else
 				{
-					m_t = mTotalTime+1;
+					m_t = m_totalTime+1;
 				}
 					
 			}
 			
-			if (m_t > mTotalTime)
+			if (m_t > m_totalTime)
 			{
 				transform.rotation = m_finalRotation;
 				transform.position = m_finalPosition;
@@ -133,14 +133,14 @@ public class cameraScript : MonoBehaviour
 			}
 			else
 			{
-				float t = Mathf.Min(1.0f,m_t/mTotalTime);
+				float t = Mathf.Min(1.0f,m_t/m_totalTime);
 			
 				Vector3 pos = m_spline.Interp(t);
 				transform.position = pos;
 				
 				// On the short path, or after 35% of the long one, the camera looks at the
 				// striker; earlier it tracks m_zeppelin.
-				if ((mTotalTime == TOTAL_TIME) || (m_t > (mTotalTime*0.35f)))
+				if ((m_totalTime == TOTAL_TIME) || (m_t > (m_totalTime*0.35f)))
 				{
 					striker strikerComp = m_gameState.getStriker().GetComponent<striker>();
 					transform.LookAt(strikerComp.getCameraTarget());
@@ -165,8 +165,8 @@ public class cameraScript : MonoBehaviour
 		
 		
 		// Stores the pose the fly-by snaps to when it finishes.
-		m_finalRotation = new Quaternion(transform.rotation.x, transform.rotation.y, transform.rotation.z, transform.rotation.w);
-		m_finalPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+		m_finalRotation = transform.rotation;
+		m_finalPosition = transform.position;
 	}
 	
 	public void rotate(float angle)

@@ -16,8 +16,8 @@ public class frontStrikerCamScript : MonoBehaviour
 	
 	public void reset()
 	{
-        GameObject gameState = this.gameObject.GetComponent<HUD>().m_gameState.getStriker();
-        m_lookAt = gameState.GetComponent<striker>().getCameraTarget();
+        GameObject strikerObject = this.gameObject.GetComponent<HUD>().m_gameState.getStriker();
+        m_lookAt = strikerObject.GetComponent<striker>().getCameraTarget();
 
         transform.position = m_lookAt.position + m_lookAt.forward*m_dist + Vector3.up*m_height; 
 

@@ -416,7 +416,7 @@ public class gameState : MonoBehaviour
                 case ENCHANCEMENT_TYPE.ENCHANCEMENT_TYPE_MORE_BALL_EFFECT:
                     // Ball bend is set absolutely from the base of 10 degrees: 50% gives 15
                     // degrees.
-                    pickingScript.s_maxBendAngle = 10.0f * (100.0f + ball.m_enchancementPercentage) / 100.0f;
+                    pickingScript.s_maxBendAngle = pickingScript.MAX_BEND_ANGLE * (100.0f + ball.m_enchancementPercentage) / 100.0f;
 
                     m_fireTrajectoryMaterial.SetColor("_TintColor", effectColor);
                     m_trajectoryMaterial = m_fireTrajectoryMaterial;
@@ -431,7 +431,7 @@ public class gameState : MonoBehaviour
                 case ENCHANCEMENT_TYPE.ENCHANCEMENT_TYPE_FASTER_BALL_AND_MORE_BALL_EFFECT:
                     m_gravityCoef *= (100.0f + ball.m_enchancementPercentage) / 100.0f;
 
-                    pickingScript.s_maxBendAngle = 10.0f * (100.0f + ball.m_enchancementPercentage) / 100.0f;
+                    pickingScript.s_maxBendAngle = pickingScript.MAX_BEND_ANGLE * (100.0f + ball.m_enchancementPercentage) / 100.0f;
                     
                     m_fireTrajectoryMaterial.SetColor("_TintColor", effectColor);
                     m_trajectoryMaterial = m_fireTrajectoryMaterial;
@@ -441,7 +441,7 @@ public class gameState : MonoBehaviour
                 case ENCHANCEMENT_TYPE.ENCHANCEMENT_TYPE_FASTER_BALL_MORE_BALL_EFFECT_AND_AIM_IMPROVED:
                     m_gravityCoef *= (100.0f + ball.m_enchancementPercentage) / 100.0f;
 
-                    pickingScript.s_maxBendAngle = 10.0f * (100.0f + ball.m_enchancementPercentage) / 100.0f;
+                    pickingScript.s_maxBendAngle = pickingScript.MAX_BEND_ANGLE * (100.0f + ball.m_enchancementPercentage) / 100.0f;
                     
                     m_fireTrajectoryMaterial.SetColor("_TintColor", effectColor);
                     m_trajectoryMaterial = m_fireTrajectoryMaterial;
@@ -468,7 +468,7 @@ public class gameState : MonoBehaviour
                 case ENCHANCEMENT_TYPE.ENCHANCEMENT_TYPE_MORE_BALL_EFFECT:
                     // Shoe bend is added to the ball's value: a 15-degree ball plus 20% shoes
                     // gives 17.
-                    pickingScript.s_maxBendAngle += 10.0f * shoes.m_enchancementPercentage / 100.0f;
+                    pickingScript.s_maxBendAngle += pickingScript.MAX_BEND_ANGLE * shoes.m_enchancementPercentage / 100.0f;
 
                     m_fireTrajectoryMaterial.SetColor("_TintColor", effectColor);
                     m_trajectoryMaterial = m_fireTrajectoryMaterial;
@@ -484,7 +484,7 @@ public class gameState : MonoBehaviour
                     break;
                 case ENCHANCEMENT_TYPE.ENCHANCEMENT_TYPE_FASTER_BALL_AND_MORE_BALL_EFFECT:
                     m_gravityCoef *= (100.0f + shoes.m_enchancementPercentage) / 100.0f;
-                    pickingScript.s_maxBendAngle += 10.0f * shoes.m_enchancementPercentage / 100.0f;
+                    pickingScript.s_maxBendAngle += pickingScript.MAX_BEND_ANGLE * shoes.m_enchancementPercentage / 100.0f;
 
                     m_fireTrajectoryMaterial.SetColor("_TintColor", effectColor);
                     m_trajectoryMaterial = m_fireTrajectoryMaterial;
@@ -494,7 +494,7 @@ public class gameState : MonoBehaviour
                 case ENCHANCEMENT_TYPE.ENCHANCEMENT_TYPE_FASTER_BALL_MORE_BALL_EFFECT_AND_AIM_IMPROVED:
                     m_gravityCoef *= (100.0f + shoes.m_enchancementPercentage) / 100.0f;
 
-                    pickingScript.s_maxBendAngle = 10.0f * (100.0f + shoes.m_enchancementPercentage) / 100.0f;
+                    pickingScript.s_maxBendAngle = pickingScript.MAX_BEND_ANGLE * (100.0f + shoes.m_enchancementPercentage) / 100.0f;
                     
                     m_fireTrajectoryMaterial.SetColor("_TintColor", effectColor);
                     m_trajectoryMaterial = m_fireTrajectoryMaterial;
@@ -566,17 +566,17 @@ public class gameState : MonoBehaviour
 		}
 
         goalKeeper goalkeeperScript = m_goalKeeper.GetComponent<goalKeeper>();
-        // gltype is the role being left: true means the player was keeper and now becomes striker.
+        // wasGoalkeeper is the role being left: true means the player was keeper and now becomes striker.
         // Everything below is keyed on the old role, and the controlled flags are flipped only
         // after the swap.
-        bool gltype = goalkeeperScript.m_controlled;
+        bool wasGoalkeeper = goalkeeperScript.m_controlled;
 
         // The barrier count is looked up for the role being entered, and must be set before
         // activateBarrier reads m_barrierComponents.
-        calculateBarrierElements(!gltype);
+        calculateBarrierElements(!wasGoalkeeper);
 		activateBarrier ();
 
-        if (gltype)
+        if (wasGoalkeeper)
         {
             if (playMenuScript.s_isObvetraSelected)
             {
@@ -592,10 +592,10 @@ public class gameState : MonoBehaviour
                 m_striker = m_strikerUnkown;
                 m_goalKeeper = m_goalKeeperUnkown;
 
-                m_barrier0.GetComponent<clothesScript>().loadKits(false, gltype);
-                m_barrier1.GetComponent<clothesScript>().loadKits(false, gltype);
-                m_barrier2.GetComponent<clothesScript>().loadKits(false, gltype);
-                m_barrier3.GetComponent<clothesScript>().loadKits(false, gltype);
+                m_barrier0.GetComponent<clothesScript>().loadKits(false, wasGoalkeeper);
+                m_barrier1.GetComponent<clothesScript>().loadKits(false, wasGoalkeeper);
+                m_barrier2.GetComponent<clothesScript>().loadKits(false, wasGoalkeeper);
+                m_barrier3.GetComponent<clothesScript>().loadKits(false, wasGoalkeeper);
             }
             else
             {
@@ -611,10 +611,10 @@ public class gameState : MonoBehaviour
                 m_striker = m_Iniesta;
                 m_goalKeeper = m_Iker;
 
-                m_barrier0.GetComponent<clothesScript>().loadKits(true, gltype);
-                m_barrier1.GetComponent<clothesScript>().loadKits(true, gltype);
-                m_barrier2.GetComponent<clothesScript>().loadKits(true, gltype);
-                m_barrier3.GetComponent<clothesScript>().loadKits(true, gltype);
+                m_barrier0.GetComponent<clothesScript>().loadKits(true, wasGoalkeeper);
+                m_barrier1.GetComponent<clothesScript>().loadKits(true, wasGoalkeeper);
+                m_barrier2.GetComponent<clothesScript>().loadKits(true, wasGoalkeeper);
+                m_barrier3.GetComponent<clothesScript>().loadKits(true, wasGoalkeeper);
             }
 
             m_strikerCam.active = true;
@@ -655,10 +655,10 @@ public class gameState : MonoBehaviour
                 m_striker = m_Iniesta;
                 m_goalKeeper = m_Iker;
 
-                m_barrier0.GetComponent<clothesScript>().loadKits(true, gltype);
-                m_barrier1.GetComponent<clothesScript>().loadKits(true, gltype);
-                m_barrier2.GetComponent<clothesScript>().loadKits(true, gltype);
-                m_barrier3.GetComponent<clothesScript>().loadKits(true, gltype);
+                m_barrier0.GetComponent<clothesScript>().loadKits(true, wasGoalkeeper);
+                m_barrier1.GetComponent<clothesScript>().loadKits(true, wasGoalkeeper);
+                m_barrier2.GetComponent<clothesScript>().loadKits(true, wasGoalkeeper);
+                m_barrier3.GetComponent<clothesScript>().loadKits(true, wasGoalkeeper);
             }
             else
             {
@@ -674,10 +674,10 @@ public class gameState : MonoBehaviour
                 m_striker = m_strikerUnkown;
                 m_goalKeeper = m_goalKeeperUnkown;
 
-                m_barrier0.GetComponent<clothesScript>().loadKits(false, gltype);
-                m_barrier1.GetComponent<clothesScript>().loadKits(false, gltype);
-                m_barrier2.GetComponent<clothesScript>().loadKits(false, gltype);
-                m_barrier3.GetComponent<clothesScript>().loadKits(false, gltype);
+                m_barrier0.GetComponent<clothesScript>().loadKits(false, wasGoalkeeper);
+                m_barrier1.GetComponent<clothesScript>().loadKits(false, wasGoalkeeper);
+                m_barrier2.GetComponent<clothesScript>().loadKits(false, wasGoalkeeper);
+                m_barrier3.GetComponent<clothesScript>().loadKits(false, wasGoalkeeper);
             }
             
             if (m_pickingScript.m_glovesGoalkeeperMode)
@@ -725,8 +725,8 @@ public class gameState : MonoBehaviour
 
         // Control flags flip here, after the visible characters were swapped above, so m_striker
         // and m_goalKeeper already point at the new objects.
-        m_striker.GetComponent<striker>().m_controlled = gltype;
-        m_goalKeeper.GetComponent<goalKeeper>().m_controlled = !gltype;
+        m_striker.GetComponent<striker>().m_controlled = wasGoalkeeper;
+        m_goalKeeper.GetComponent<goalKeeper>().m_controlled = !wasGoalkeeper;
 
         // applyEnchancements reads the new m_controlled flag, so it must run after the flip; it
         // also resets m_gravityCoef before gravity is set below.
@@ -734,7 +734,7 @@ public class gameState : MonoBehaviour
 
         // Gravity uses m_gravityCoef computed just above; 30% slower-ball gloves give -4.0 * 0.7 =
         // -2.8.
-        if (gltype)
+        if (wasGoalkeeper)
         {
             Physics.gravity = new Vector3(0.0f, GOALKEEPER_GRAVITY, 0.0f)*m_gravityCoef;
         }
@@ -749,32 +749,29 @@ public class gameState : MonoBehaviour
 
     private void resetPositions(bool goalKeeperControlled)
     {
-        int level = m_level;
         // Same 5-per-level attempt index as calculateBarrierElements; level 1, turn 4 looks up
         // "startingPoint9" (or "startingPointGKMode9"). The named node must exist under GameState
         // or startingPoint is null.
-        level = 5 * level + m_turns;
+        int attemptId = 5 * m_level + m_turns;
         string strStartingPoint;
         if (goalKeeperControlled)
         {
-            strStartingPoint = "startingPointGKMode" + level;
+            strStartingPoint = "startingPointGKMode" + attemptId;
         }
         else
         {
-            strStartingPoint = "startingPoint" + level;
+            strStartingPoint = "startingPoint" + attemptId;
         }
         
         GameObject startingPoint = GameObject.Find("GameState/"+strStartingPoint);
         
         //Ball pos
-        Vector3 ballPos = startingPoint.transform.position;
-        m_ball.transform.position = ballPos;
+        m_ball.transform.position = startingPoint.transform.position;
         m_ball.rigidbody.velocity = Vector3.zero;
         m_ball.rigidbody.angularVelocity = Vector3.zero;
 
         //Test reset striker pos
-        cameraScript strikerCamScript = null;
-        strikerCamScript = Camera.mainCamera.GetComponent<cameraScript>();
+        cameraScript strikerCamScript = Camera.mainCamera.GetComponent<cameraScript>();
         if (strikerCamScript)
         {
             strikerCamScript.resetPos();
@@ -848,7 +845,7 @@ public class gameState : MonoBehaviour
     {
         // At most one power-up is consumed per call; null means none is queued and nothing
         // happens.
-        Item item = HUD.compsumePowerUp();
+        Item item = HUD.consumePowerUp();
         if (item != null)
         {
             m_effectTest.play();
@@ -1437,7 +1434,7 @@ public class gameState : MonoBehaviour
         return m_gameType;
     }
 		
-    public int getSrikerFails()
+    public int getStrikerFails()
     {
         return m_fails;
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class goalTrigger : MonoBehaviour {
 
-    float m_BallInsideTime;
+    float m_ballInsideTime;
     public GameObject m_gameState;
     gameState m_gameStateScript;
 
@@ -11,7 +11,7 @@ public class goalTrigger : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         m_gameStateScript = m_gameState.GetComponent<gameState>();
-        m_BallInsideTime = 0;
+        m_ballInsideTime = 0;
 	}
 	
 	// Update is called once per frame
@@ -36,8 +36,8 @@ public class goalTrigger : MonoBehaviour {
     {
         if (other.gameObject == m_ball)
         {
-            m_BallInsideTime += Time.deltaTime;
-            if (m_BallInsideTime > 0.5f)
+            m_ballInsideTime += Time.deltaTime;
+            if (m_ballInsideTime > 0.5f)
             {
                 if (m_gameStateScript.getState() == gameState.GAME_STATES.GAME_STATE_KICKED)
                 {
@@ -60,7 +60,7 @@ public class goalTrigger : MonoBehaviour {
         if (m_gameStateScript.replay()) return;
         if (other.gameObject == m_ball)
         {
-            m_BallInsideTime = 0;
+            m_ballInsideTime = 0;
         }
     }
 

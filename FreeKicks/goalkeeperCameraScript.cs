@@ -12,7 +12,7 @@ public class goalkeeperCameraScript : MonoBehaviour
 	public Transform m_zeppelin;
 
 	private float m_t;
-	private float mTotalTime;
+	private float m_totalTime;
 	public Transform[] m_nodes;
 	public Transform[] m_stadiumNodes;
 	public bool m_traveling;
@@ -23,8 +23,8 @@ public class goalkeeperCameraScript : MonoBehaviour
 	void Start()
 	{		
 		// The scene start pose is where the fly-by ends and where resetPos returns to.
-		m_finalRotation = new Quaternion(transform.rotation.x, transform.rotation.y, transform.rotation.z, transform.rotation.w);
-		m_finalPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+		m_finalRotation = transform.rotation;
+		m_finalPosition = transform.position;
 	
 		m_spline = GetComponent<CRSpline>();
 		reset();
@@ -44,7 +44,7 @@ public class goalkeeperCameraScript : MonoBehaviour
 				index += 1;
 			}
 			m_spline.SetPoints(nodes);
-			mTotalTime = TOTAL_TIME_PRESENTATION;
+			m_totalTime = TOTAL_TIME_PRESENTATION;
 		}
 		else
 		{
@@ -54,7 +54,7 @@ public class goalkeeperCameraScript : MonoBehaviour
 				nodes[i] = m_nodes[i].position;
 			}
 			m_spline.SetPoints(nodes);
-			mTotalTime = TOTAL_TIME;
+			m_totalTime = TOTAL_TIME;
 		}
 	}
 	
@@ -75,17 +75,17 @@ public class goalkeeperCameraScript : MonoBehaviour
 		if (Input.GetMouseButtonUp(0))
 		{
 			// Here the skip threshold is 50% of the path, unlike the 35% of cameraScript.
-			if (m_t <= (mTotalTime*0.5f))
+			if (m_t <= (m_totalTime*0.5f))
 			{
-				m_t = (mTotalTime*0.5f)+0.1f;	
+				m_t = (m_totalTime*0.5f)+0.1f;	
 			}
 			else
 			{
-				m_t = mTotalTime+1;
+				m_t = m_totalTime+1;
 			}
 		}
 		
-		if (m_t > mTotalTime)
+		if (m_t > m_totalTime)
 		{
 			// Snaps to the final pose only once, on the first frame after the fly-by.
 			if (m_traveling)
@@ -126,10 +126,10 @@ public class goalkeeperCameraScript : MonoBehaviour
 		{
 			m_t += Time.deltaTime;
 			
-			float t = Mathf.Min(1.0f,m_t/mTotalTime);
+			float t = Mathf.Min(1.0f,m_t/m_totalTime);
 			Vector3 pos = m_spline.Interp(t);
 			transform.position = pos;
-			if ((mTotalTime == TOTAL_TIME) || m_t > (mTotalTime*0.5f))
+			if ((m_totalTime == TOTAL_TIME) || m_t > (m_totalTime*0.5f))
 			{
 				transform.LookAt(m_lookAtTarget);
 			}

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class inAppManager{
 
-    private static inAppManager s_inventory;
+    private static inAppManager s_instance;
     
     //IN_APP_STATES
 	public enum IN_APP_STATES
@@ -25,7 +25,7 @@ public class inAppManager{
     // Coins user wants to buy:
     public int m_coinsToBuy;
 
-    private static AndroidJavaClass cls_AdAgent = null;
+    private static AndroidJavaClass s_activityClass = null;
 
 
 
@@ -42,12 +42,12 @@ public class inAppManager{
     /// </summary>
     public static inAppManager getInstance()
     {
-        if (s_inventory == null)
+        if (s_instance == null)
         {
             init();
-            s_inventory = new inAppManager();
+            s_instance = new inAppManager();
         }
-        return s_inventory;
+        return s_instance;
     }
 
      
@@ -56,7 +56,7 @@ public class inAppManager{
         // Attaching the current thread must come before creating the AndroidJavaClass, or the JNI
         // calls would run on a thread the VM does not know.
         AndroidJNI.AttachCurrentThread();
-        cls_AdAgent = new AndroidJavaClass("com.privetro.jaldavelvsgalmezo.FreeKicksActivity");
+        s_activityClass = new AndroidJavaClass("com.privetro.jaldavelvsgalmezo.FreeKicksActivity");
     }
 
     /// <summary>
@@ -85,9 +85,9 @@ public class inAppManager{
             case IN_APP_STATES.IN_APP_STATE_LOADING_LIST:
                 // The state moves on only after the native side stops processing; until then it
                 // stays LOADING_LIST.
-                if (!cls_AdAgent.CallStatic<bool>("inAppIsListProcessing"))
+                if (!s_activityClass.CallStatic<bool>("inAppIsListProcessing"))
                 { // Ya no procesa lista, comprobar si ha terminado --> Idle
-                    if (cls_AdAgent.CallStatic<bool>("inAppIsItemListLoaded"))
+                    if (s_activityClass.CallStatic<bool>("inAppIsItemListLoaded"))
                         m_state = IN_APP_STATES.IN_APP_STATE_IDLE;
                     else
                         m_state = IN_APP_STATES.IN_APP_STATE_LOAD_LIST_FAILED;
@@ -100,15 +100,15 @@ public class inAppManager{
             case IN_APP_STATES.IN_APP_STATE_BUYING_ITEM:
                 // The purchased check comes first, so a finished purchase counts as bought even if
                 // processing has also stopped.
-                if (cls_AdAgent.CallStatic<bool>("inAppIsItemPurchased"))
+                if (s_activityClass.CallStatic<bool>("inAppIsItemPurchased"))
                 { // Item purchased
                     m_state = IN_APP_STATES.IN_APP_STATE_ITEM_BOUGHT;
                 }
-                else if(!cls_AdAgent.CallStatic<bool>("inAppIsBuyProcessing"))
+                else if(!s_activityClass.CallStatic<bool>("inAppIsBuyProcessing"))
                 { // The purchase of this item is no longer being processed
                     // A canceled purchase goes back to IDLE so another item can be bought; any
                     // other end is a failure.
-                    if (cls_AdAgent.CallStatic<bool>("inAppIsItemCanceled"))
+                    if (s_activityClass.CallStatic<bool>("inAppIsItemCanceled"))
                         m_state = IN_APP_STATES.IN_APP_STATE_IDLE;
                     else
                         m_state = IN_APP_STATES.IN_APP_STATE_ITEM_BUY_FAILED;
@@ -130,7 +130,7 @@ public class inAppManager{
         // The state is set before the native call, so Update polls the load as soon as it starts.
         m_state = IN_APP_STATES.IN_APP_STATE_LOADING_LIST;
         
-        cls_AdAgent.CallStatic("loadList");
+        s_activityClass.CallStatic("loadList");
     }
 
     /// <summary>
@@ -145,7 +145,7 @@ public class inAppManager{
         if (m_state == IN_APP_STATES.IN_APP_STATE_IDLE)
         {
             m_state = IN_APP_STATES.IN_APP_STATE_BUYING_ITEM;
-            cls_AdAgent.CallStatic("inAppBuyItem", index);
+            s_activityClass.CallStatic("inAppBuyItem", index);
             return true;
         }
         else
@@ -157,6 +157,6 @@ public class inAppManager{
 
     public bool isBillingSupported()
     {
-        return cls_AdAgent.CallStatic<bool>("isBillingSupported");
+        return s_activityClass.CallStatic<bool>("isBillingSupported");
     }
 }

@@ -98,74 +98,74 @@ public class itemListScript
 		try
 		{
 			string xmlFile = "inventory.xml";
-            TextAsset tmpTxt;
-			XmlSerializer mSerializer = new XmlSerializer(typeof(itemListScript));
+            TextAsset textAsset;
+			XmlSerializer serializer = new XmlSerializer(typeof(itemListScript));
 			// Resources.Load takes the path without extension, so "inventory.xml" becomes
 			// "inventory".
 			string path = xmlFile.Substring(0, xmlFile.Length - 4);
-            tmpTxt = (TextAsset)Resources.Load(path,typeof(TextAsset));
-		    StringReader sr = new StringReader(tmpTxt.ToString());
+            textAsset = (TextAsset)Resources.Load(path,typeof(TextAsset));
+		    StringReader sr = new StringReader(textAsset.ToString());
 		    XmlTextReader xmlTextReader = new XmlTextReader(sr);
 			// Null resolver stops the reader from fetching external DTDs or entities.
 			xmlTextReader.XmlResolver = null;
 			
-			itemListScript tmp = (itemListScript) mSerializer.Deserialize(xmlTextReader);
-			for(int i=0; i<tmp.m_items.Count; i++)
+			itemListScript inventory = (itemListScript) serializer.Deserialize(xmlTextReader);
+			for(int i=0; i<inventory.m_items.Count; i++)
 			{
-				Item tmpIt = tmp.m_items[i]; 
-				tmpIt.loadImages();
+				Item item = inventory.m_items[i]; 
+				item.loadImages();
 				
-				switch(tmpIt.m_type)
+				switch(item.m_type)
 				{
 				case ITEM_TYPE.ITEM_TYPE_BALLS:
-					tmp.m_balls.Add(tmpIt);
+					inventory.m_balls.Add(item);
 					break;
 				case ITEM_TYPE.ITEM_TYPE_GLOVES:
-					tmp.m_gloves.Add(tmpIt);
+					inventory.m_gloves.Add(item);
 					break;
 				case ITEM_TYPE.ITEM_TYPE_SHOES:
-					tmp.m_shoes.Add(tmpIt);
+					inventory.m_shoes.Add(item);
 					break;
 				case ITEM_TYPE.ITEM_TYPE_POWER_UP_APPLE:
 				case ITEM_TYPE.ITEM_TYPE_POWER_UP_BANANA:
 				case ITEM_TYPE.ITEM_TYPE_POWER_UP_CROWD:
 				case ITEM_TYPE.ITEM_TYPE_POWER_UP_ENERGY_DRINK:
 				case ITEM_TYPE.ITEM_TYPE_POWER_UP_WATER:
-					tmp.m_powerUps.Add(tmpIt);
+					inventory.m_powerUps.Add(item);
 					break;
 				case ITEM_TYPE.ITEM_TYPE_TRAINING:
-					tmp.m_training.Add(tmpIt);
+					inventory.m_training.Add(item);
 					break;
 				case ITEM_TYPE.ITEM_TYPE_KITS_GK_OBVETRA_TEAM:
-					tmp.m_obvetraGoalKeeperKits.Add(tmpIt);
+					inventory.m_obvetraGoalKeeperKits.Add(item);
 					break;
 				case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM:
-					tmp.m_obvetraPlayersKits.Add(tmpIt);
+					inventory.m_obvetraPlayersKits.Add(item);
 					break;
 				case ITEM_TYPE.ITEM_TYPE_KITS_GK_JALDAVEL_TEAM:
-					tmp.m_jaldavelGoalKeeperKits.Add(tmpIt);
+					inventory.m_jaldavelGoalKeeperKits.Add(item);
 					break;
 				case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM:
-					tmp.m_jaldavelPlayersKits.Add(tmpIt);
+					inventory.m_jaldavelPlayersKits.Add(item);
 					break;
 				case ITEM_TYPE.ITEM_TYPE_COINS:
-					tmp.m_coinsKits.Add(tmpIt);
+					inventory.m_coinsKits.Add(item);
 					break;
 				case ITEM_TYPE.ITEM_TYPE_FULL_APP:
-					tmp.m_fullApp = true;
+					inventory.m_fullApp = true;
 					break;
 				}
 				
 				// Selection is rebuilt from saved state without saving; selected() also demotes
 				// any earlier selected item of the same type to unlocked.
-				if(tmpIt.m_state == ITEM_STATE.ITEM_TYPE_SELECTED)
-					tmp.selected(tmpIt,false);
+				if(item.m_state == ITEM_STATE.ITEM_TYPE_SELECTED)
+					inventory.selected(item,false);
 			}
 			
 			xmlTextReader.Close();
 			sr.Close();
 			
-			return tmp;
+			return inventory;
 		}
 		catch(Exception e)
 		{
@@ -183,8 +183,8 @@ public class itemListScript
     {
         for (int i = 0; it != null && i < list.m_items.Count; i++)
         {
-            Item tmpIt = list.m_items[i];
-            if (tmpIt.m_id == it.m_id)
+            Item listItem = list.m_items[i];
+            if (listItem.m_id == it.m_id)
             {
                 return i;
             }
@@ -197,165 +197,165 @@ public class itemListScript
 	public static itemListScript loadFromXML()
 	{
 		string xmlFile = "inventory.xml";
-		XmlSerializer mSerializer = new XmlSerializer(typeof(itemListScript));
-		FileStream mFileStream;
+		XmlSerializer serializer = new XmlSerializer(typeof(itemListScript));
+		FileStream fileStream;
 		
-		itemListScript oldVersion = loadDefault();
+		itemListScript bundled = loadDefault();
 		
 		try
 		{
 		    // OpenOrCreate makes an empty file on first run; deserializing it throws, which routes
 		    // into the catch and writes the default.
-		    using (mFileStream = new FileStream(Application.persistentDataPath + "/" + xmlFile, FileMode.OpenOrCreate))
+		    using (fileStream = new FileStream(Application.persistentDataPath + "/" + xmlFile, FileMode.OpenOrCreate))
 		    {
-			    itemListScript tmp = (itemListScript) mSerializer.Deserialize(mFileStream);
-			    for(int i=0; i<tmp.m_items.Count; i++)
+			    itemListScript saved = (itemListScript) serializer.Deserialize(fileStream);
+			    for(int i=0; i<saved.m_items.Count; i++)
 			    {
-					Item tmpIt = tmp.m_items[i]; 
-					tmpIt.loadImages();
+					Item item = saved.m_items[i]; 
+					item.loadImages();
 					
-					switch(tmpIt.m_type)
+					switch(item.m_type)
 					{
 					case ITEM_TYPE.ITEM_TYPE_BALLS:
-						tmp.m_balls.Add(tmpIt);
+						saved.m_balls.Add(item);
 						break;
 					case ITEM_TYPE.ITEM_TYPE_GLOVES:
-						tmp.m_gloves.Add(tmpIt);
+						saved.m_gloves.Add(item);
 						break;
 					case ITEM_TYPE.ITEM_TYPE_SHOES:
-						tmp.m_shoes.Add(tmpIt);
+						saved.m_shoes.Add(item);
 						break;
 					case ITEM_TYPE.ITEM_TYPE_POWER_UP_APPLE:
 					case ITEM_TYPE.ITEM_TYPE_POWER_UP_BANANA:
 					case ITEM_TYPE.ITEM_TYPE_POWER_UP_CROWD:
 					case ITEM_TYPE.ITEM_TYPE_POWER_UP_ENERGY_DRINK:
 					case ITEM_TYPE.ITEM_TYPE_POWER_UP_WATER:
-						tmp.m_powerUps.Add(tmpIt);
+						saved.m_powerUps.Add(item);
 						break;
 					case ITEM_TYPE.ITEM_TYPE_TRAINING:
-						tmp.m_training.Add(tmpIt);
+						saved.m_training.Add(item);
 						break;
 					case ITEM_TYPE.ITEM_TYPE_KITS_GK_OBVETRA_TEAM:
-						tmp.m_obvetraGoalKeeperKits.Add(tmpIt);
+						saved.m_obvetraGoalKeeperKits.Add(item);
 						break;
 					case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_OBVETRA_TEAM:
-						tmp.m_obvetraPlayersKits.Add(tmpIt);
+						saved.m_obvetraPlayersKits.Add(item);
 						break;
 					case ITEM_TYPE.ITEM_TYPE_KITS_GK_JALDAVEL_TEAM:
-						tmp.m_jaldavelGoalKeeperKits.Add(tmpIt);
+						saved.m_jaldavelGoalKeeperKits.Add(item);
 						break;
 					case ITEM_TYPE.ITEM_TYPE_KITS_PLAYER_JALDAVEL_TEAM:
-						tmp.m_jaldavelPlayersKits.Add(tmpIt);
+						saved.m_jaldavelPlayersKits.Add(item);
 						break;
 					case ITEM_TYPE.ITEM_TYPE_COINS:
-						tmp.m_coinsKits.Add(tmpIt);
+						saved.m_coinsKits.Add(item);
 						break;
 					case ITEM_TYPE.ITEM_TYPE_FULL_APP:
-						tmp.m_fullApp = true;
+						saved.m_fullApp = true;
 						break;
 					}
 
-					if(tmpIt.m_state == ITEM_STATE.ITEM_TYPE_SELECTED)
-						tmp.selected(tmpIt,false);
+					if(item.m_state == ITEM_STATE.ITEM_TYPE_SELECTED)
+						saved.selected(item,false);
 			    }
 				
-			    mFileStream.Close();
+			    fileStream.Close();
                             
 				// Migration runs only when the bundled default is newer. Progress is copied onto
 				// the default so new or changed items come from it.
-				if(oldVersion != null && oldVersion.m_version > tmp.m_version)
+				if(bundled != null && bundled.m_version > saved.m_version)
 				{
-					for(int i=0; i<tmp.m_items.Count; i++)
+					for(int i=0; i<saved.m_items.Count; i++)
 					{
-						Item itUser = tmp.m_items[i];
+						Item savedItem = saved.m_items[i];
 						// Items with instances, and items owned in the save, are carried; the rest
 						// keep the default's state.
-						if(itUser!=null && (itUser.m_instances!=0 || itUser.m_state!=ITEM_STATE.ITEM_TYPE_LOCKED))
+						if(savedItem!=null && (savedItem.m_instances!=0 || savedItem.m_state!=ITEM_STATE.ITEM_TYPE_LOCKED))
 						{
-							int itemIndex = itemListScript.getItemInList(itUser,oldVersion);
+							int itemIndex = itemListScript.getItemInList(savedItem,bundled);
 							if(itemIndex>=0)
 							{
-								oldVersion.m_items[itemIndex].m_instances = itUser.m_instances;
-								oldVersion.m_items[itemIndex].m_state = itUser.m_state;
+								bundled.m_items[itemIndex].m_instances = savedItem.m_instances;
+								bundled.m_items[itemIndex].m_state = savedItem.m_state;
 							}
 						}
 					}
 					
-					oldVersion.m_fullApp = tmp.m_fullApp;
-					oldVersion.m_money = tmp.m_money;
-					oldVersion.m_totalScore = tmp.m_totalScore;
+					bundled.m_fullApp = saved.m_fullApp;
+					bundled.m_money = saved.m_money;
+					bundled.m_totalScore = saved.m_totalScore;
 					
 					int index;
 					// A slot with nothing selected in the save is skipped.
-					index = itemListScript.getItemInList(tmp.m_ballSelected,oldVersion);
+					index = itemListScript.getItemInList(saved.m_ballSelected,bundled);
 					if(index>=0)
 					{
-						oldVersion.selected(oldVersion.m_items[index],false);
+						bundled.selected(bundled.m_items[index],false);
 					}
-					index = itemListScript.getItemInList(tmp.m_gloveSelected,oldVersion);
+					index = itemListScript.getItemInList(saved.m_gloveSelected,bundled);
 					if(index>=0)
 					{
-						oldVersion.selected(oldVersion.m_items[index],false);
+						bundled.selected(bundled.m_items[index],false);
 					}
-					index = itemListScript.getItemInList(tmp.m_shoesSelected,oldVersion);
+					index = itemListScript.getItemInList(saved.m_shoesSelected,bundled);
 					if(index>=0)
 					{
-						oldVersion.selected(oldVersion.m_items[index],false);
+						bundled.selected(bundled.m_items[index],false);
 					}
-					index = itemListScript.getItemInList(tmp.m_trainingSelected,oldVersion);
+					index = itemListScript.getItemInList(saved.m_trainingSelected,bundled);
 					if(index>=0)
 					{
-						oldVersion.selected(oldVersion.m_items[index],false);
-					}
-					
-					index = itemListScript.getItemInList(tmp.m_obvetraGoalKeeperKitSelected,oldVersion);
-					if(index>=0)
-					{
-						oldVersion.selected(oldVersion.m_items[index],false);
-					}
-					index = itemListScript.getItemInList(tmp.m_obvetraPlayersKitSelected,oldVersion);
-					if(index>=0)
-					{
-						oldVersion.selected(oldVersion.m_items[index],false);
+						bundled.selected(bundled.m_items[index],false);
 					}
 					
-					index = itemListScript.getItemInList(tmp.m_jaldavelGoalKeeperKitSelected,oldVersion);
+					index = itemListScript.getItemInList(saved.m_obvetraGoalKeeperKitSelected,bundled);
 					if(index>=0)
 					{
-						oldVersion.selected(oldVersion.m_items[index],false);
+						bundled.selected(bundled.m_items[index],false);
 					}
-					index = itemListScript.getItemInList(tmp.m_jaldavelPlayersKitSelected,oldVersion);
+					index = itemListScript.getItemInList(saved.m_obvetraPlayersKitSelected,bundled);
 					if(index>=0)
 					{
-						oldVersion.selected(oldVersion.m_items[index],false);
+						bundled.selected(bundled.m_items[index],false);
+					}
+					
+					index = itemListScript.getItemInList(saved.m_jaldavelGoalKeeperKitSelected,bundled);
+					if(index>=0)
+					{
+						bundled.selected(bundled.m_items[index],false);
+					}
+					index = itemListScript.getItemInList(saved.m_jaldavelPlayersKitSelected,bundled);
+					if(index>=0)
+					{
+						bundled.selected(bundled.m_items[index],false);
 					}
 					
 					
 					// Indexes by position, so the default must have at least as many levels as the
 					// save, in the same order.
-					for(int i=0; i<tmp.m_levels.Count; i++)
+					for(int i=0; i<saved.m_levels.Count; i++)
 					{
-						oldVersion.m_levels[i].m_locked = tmp.m_levels[i].m_locked;
-						oldVersion.m_levels[i].m_stars = tmp.m_levels[i].m_stars;
-						oldVersion.m_levels[i].m_bestScore = tmp.m_levels[i].m_bestScore;
+						bundled.m_levels[i].m_locked = saved.m_levels[i].m_locked;
+						bundled.m_levels[i].m_stars = saved.m_levels[i].m_stars;
+						bundled.m_levels[i].m_bestScore = saved.m_levels[i].m_bestScore;
 					}
 					
 					// Saving here makes the migrated data the new save, so the next load finds
 					// equal versions and skips migration.
-					oldVersion.saveToXML();
+					bundled.saveToXML();
 					
-					return oldVersion;
+					return bundled;
 				}
 				
-			    return tmp;
+			    return saved;
 			}
 		}
 		catch(Exception)
 		{
 			// Any load failure overwrites the save with the default. If loadDefault also failed,
-			// oldVersion is null and this throws.
-			oldVersion.saveToXML();
-			return oldVersion;
+			// bundled is null and this throws.
+			bundled.saveToXML();
+			return bundled;
 		}
 	}
 	
@@ -363,14 +363,14 @@ public class itemListScript
 	public void saveToXML()
 	{
 		string xmlFile = "inventory.xml";
-		XmlSerializer mSerializer = new XmlSerializer(typeof(itemListScript));
-		FileStream mFileStream;
+		XmlSerializer serializer = new XmlSerializer(typeof(itemListScript));
+		FileStream fileStream;
 		// FileMode.Create truncates, so a failure during Serialize leaves a partial file.
-		using(mFileStream = new FileStream(Application.persistentDataPath + "/" + xmlFile, FileMode.Create))
+		using(fileStream = new FileStream(Application.persistentDataPath + "/" + xmlFile, FileMode.Create))
 		{
-			mSerializer.Serialize(mFileStream, this);
+			serializer.Serialize(fileStream, this);
 		}
-		mFileStream.Close();
+		fileStream.Close();
 	}
 	#endregion
 
@@ -449,7 +449,7 @@ public class itemListScript
 	/// Does not check the count; callers should get the item from getPowerUpOfType, which only
 	/// returns items with instances above zero.
 	/// </summary>
-	public void compsumePowerUp(Item powerUp)
+	public void consumePowerUp(Item powerUp)
 	{
 		//restar 1 instancia
 		powerUp.m_instances--;
@@ -461,10 +461,10 @@ public class itemListScript
 	{
 		for(int i=0; i<m_powerUps.Count; i++)
 		{
-			Item tmpPowerUp = m_powerUps[i];
+			Item powerUp = m_powerUps[i];
 			
-			if(tmpPowerUp.m_type == type && tmpPowerUp.m_instances > 0)
-				return tmpPowerUp;
+			if(powerUp.m_type == type && powerUp.m_instances > 0)
+				return powerUp;
 		}
 		
 		return null;

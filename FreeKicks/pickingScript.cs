@@ -86,7 +86,7 @@ public class pickingScript : MonoBehaviour {
         // The launch speed that hits a target deltaX away and deltaY up at elevation alpha. It is
         // NaN when deltaX*tan(alpha) <= deltaY, so the elevation must be above the slope to the
         // target.
-        float Velocity = deltaX * Mathf.Sqrt(Physics.gravity.magnitude * ( tanAlpha*tanAlpha  + 1.0f ) / ( 2.0f * Mathf.Cos(beta) * (deltaX * tanAlpha - deltaY) ) );
+        float velocity = deltaX * Mathf.Sqrt(Physics.gravity.magnitude * ( tanAlpha*tanAlpha  + 1.0f ) / ( 2.0f * Mathf.Cos(beta) * (deltaX * tanAlpha - deltaY) ) );
         
         // Generate a new direction
         dir = Quaternion.Euler(0, -beta * Mathf.Rad2Deg, 0) * dir;
@@ -98,10 +98,10 @@ public class pickingScript : MonoBehaviour {
         float cosBeta = Mathf.Cos(beta);
         // The sideways force scales with V^2/deltaX, which makes the curved path come back onto
         // the target.
-        float bendForceCoef = Mathf.Tan(beta) * 2.0f * Velocity * Velocity * cosAlpha * cosAlpha * cosBeta * cosBeta / deltaX;
+        float bendForceCoef = Mathf.Tan(beta) * 2.0f * velocity * velocity * cosAlpha * cosAlpha * cosBeta * cosBeta / deltaX;
         bendForce = bendForce * bendForceCoef;
         // Multiplying by mass gives a momentum, meant to be applied as an impulse.
-        return Velocity * dir * m_ball.rigidbody.mass;
+        return velocity * dir * m_ball.rigidbody.mass;
     }
 
 
@@ -216,15 +216,14 @@ public class pickingScript : MonoBehaviour {
             return;
         }
 
-        GameObject goalKeeperGO = gameObject.GetComponent<gameState>().getGoalKeeper();
-        goalKeeper goalKeeperObj = goalKeeperGO.GetComponent<goalKeeper>();
+        goalKeeper goalKeeperObj = m_gameState.getGoalKeeper().GetComponent<goalKeeper>();
 		if (goalKeeperObj.m_controlled && m_glovesGoalkeeperMode)
 		{
-			Camera g_camera= Camera.main;
-			if (g_camera)
+			Camera mainCamera = Camera.main;
+			if (mainCamera)
 			{
                 RaycastHit hit;
-                Ray ray = g_camera.ScreenPointToRay (Input.mousePosition);
+                Ray ray = mainCamera.ScreenPointToRay (Input.mousePosition);
                 // Layer 2 is Unity's Ignore Raycast. Layers 8, 9 and 10 are excluded too, so the
                 // ray can reach the goal and gloves triggers.
                 int layerMask = (1 << 2) | (1 << 8) | (1 << 9) | (1 << 10);
@@ -242,11 +241,11 @@ public class pickingScript : MonoBehaviour {
 		else if (!goalKeeperObj.m_controlled && Input.GetMouseButtonDown (0) && !m_kicking)
 		{
 			
-            Camera g_camera = Camera.main;
-            if (g_camera)
+            Camera mainCamera = Camera.main;
+            if (mainCamera)
             {
                 RaycastHit hit;
-                Ray ray = g_camera.ScreenPointToRay(Input.mousePosition);
+                Ray ray = mainCamera.ScreenPointToRay(Input.mousePosition);
                 // This ray has no mask, so the shoot trigger is hit only when nothing else lies in
                 // front of it.
                 if (Physics.Raycast(ray, out hit))
@@ -267,13 +266,13 @@ public class pickingScript : MonoBehaviour {
 		{
             // A keeper release counts only while a kicked ball still moves (speed² above 5). A
             // striker release counts only if a drag started on the ball.
-            if ((goalKeeperObj.m_controlled && gameObject.GetComponent<gameState>().getState() == gameState.GAME_STATES.GAME_STATE_KICKED && m_ball.rigidbody.velocity.sqrMagnitude > 5.0f) || m_kicking)
+            if ((goalKeeperObj.m_controlled && m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_KICKED && m_ball.rigidbody.velocity.sqrMagnitude > 5.0f) || m_kicking)
             {
-                Camera g_camera = Camera.main;
-                if (g_camera)
+                Camera mainCamera = Camera.main;
+                if (mainCamera)
                 {
                     RaycastHit hit;
-                    Ray ray = g_camera.ScreenPointToRay(Input.mousePosition);
+                    Ray ray = mainCamera.ScreenPointToRay(Input.mousePosition);
                     int layerMask = (1 << 2) | (1 << 8) | (1 << 9) | (1 << 10);
                     layerMask = ~(layerMask);
                     if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask))
@@ -295,20 +294,19 @@ public class pickingScript : MonoBehaviour {
                                 m_gameState.useItems();
                                 // Items are used up before the forces are worked out, even though
                                 // the shot follows right after.
-                                float noise;
                                 // Determine kick angle depending on the drag time.
-                                float kickAgle = MIN_ANGLE + 1.0f * (Time.time - m_dragTime);
+                                float kickAngle = MIN_ANGLE + 1.0f * (Time.time - m_dragTime);
 
                                 float bendAngle = calculateBend();
 
                                 // Noise is drawn in [0,1] and scaled by the striker's noise
                                 // coefficient (lowered by aim items), so the target is moved up to
                                 // that many units in a random direction.
-                                noise = Random.Range(0.0f, 1.0f) * m_gameState.getStriker().GetComponent<striker>().m_noiseCoef;
+                                float noise = Random.Range(0.0f, 1.0f) * m_gameState.getStriker().GetComponent<striker>().m_noiseCoef;
 
                                 // Determine forces and kick the ball
-                                calculateForces(hit.point, kickAgle, bendAngle, noise);
-                                gameObject.GetComponent<gameState>().setState(gameState.GAME_STATES.GAME_STATE_KICKED);
+                                calculateForces(hit.point, kickAngle, bendAngle, noise);
+                                m_gameState.setState(gameState.GAME_STATES.GAME_STATE_KICKED);
                             }
                         }
                     }
@@ -323,14 +321,14 @@ public class pickingScript : MonoBehaviour {
         // hidden at the ball otherwise.
         if (m_gameState.getState() == gameState.GAME_STATES.GAME_STATE_WAITING_FOR_KICK)
         {
-            Camera g_camera = Camera.main;
-            if (g_camera)
+            Camera mainCamera = Camera.main;
+            if (mainCamera)
             {
                 if (m_kicking)
                 {
                     m_trail.GetComponent<LineRenderer>().enabled = true;
                     RaycastHit hit;
-                    Ray ray = g_camera.ScreenPointToRay(Input.mousePosition);
+                    Ray ray = mainCamera.ScreenPointToRay(Input.mousePosition);
                     int layerMask = (1 << 2) | (1 << 8) | (1 << 9) | (1 << 10);
                     layerMask = ~(layerMask);
                     if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask))
@@ -361,34 +359,32 @@ public class pickingScript : MonoBehaviour {
     {
         
         m_glovesGoalkeeperMode = !m_glovesGoalkeeperMode;
-        gameState gsTemp = GetComponent<gameState>();
-        GameObject goalObject = gameObject.GetComponent<gameState>().getGoalKeeper();
-        goalKeeper gkTemp = goalObject.GetComponent<goalKeeper>();
+        goalKeeper goalKeeperObj = m_gameState.getGoalKeeper().GetComponent<goalKeeper>();
         if (!m_glovesGoalkeeperMode)
         {
-            gsTemp.getGoalKeeper().SetActiveRecursively(true);
+            m_gameState.getGoalKeeper().SetActiveRecursively(true);
 
             m_goalkeeperGloves.SetActiveRecursively(false);
-            GetComponent<pickingScript>().m_glovesTrigger.enabled = false;
+            m_glovesTrigger.enabled = false;
 
-            if (gkTemp.m_controlled)
+            if (goalKeeperObj.m_controlled)
             {
-                gsTemp.m_goalkeeperCam.active = true;
-                gsTemp.m_glovesCam.active = false;
+                m_gameState.m_goalkeeperCam.active = true;
+                m_gameState.m_glovesCam.active = false;
 
                 Physics.gravity = new Vector3(0, gameState.GOALKEEPER_GRAVITY, 0) * gameState.m_gravityCoef;
             }
         }
         else
         {
-            gsTemp.getGoalKeeper().SetActiveRecursively(false);
+            m_gameState.getGoalKeeper().SetActiveRecursively(false);
 
             m_goalkeeperGloves.SetActiveRecursively(true);
-            GetComponent<pickingScript>().m_glovesTrigger.enabled = true;
-            if (gkTemp.m_controlled)
+            m_glovesTrigger.enabled = true;
+            if (goalKeeperObj.m_controlled)
             {
-                gsTemp.m_goalkeeperCam.active = false;
-                gsTemp.m_glovesCam.active = true;
+                m_gameState.m_goalkeeperCam.active = false;
+                m_gameState.m_glovesCam.active = true;
 
                 Physics.gravity = new Vector3(0, gameState.STRIKER_GRAVITY, 0) * gameState.m_gravityCoef;
             }
@@ -415,8 +411,7 @@ public class pickingScript : MonoBehaviour {
             m_target += offset;
         }
         // Set the goalkeeper's target
-        GameObject goalKeeperGO = gameObject.GetComponent<gameState>().getGoalKeeper();
-        goalKeeper goalKeeperObj = goalKeeperGO.GetComponent<goalKeeper>();
+        goalKeeper goalKeeperObj = m_gameState.getGoalKeeper().GetComponent<goalKeeper>();
         // The keeper aims at the point without noise, while the ball goes to the shifted target.
         goalKeeperObj.setTarget(point);
 
@@ -434,7 +429,7 @@ public class pickingScript : MonoBehaviour {
         m_bendAngle = bendAngle;
 
         // Calculate forces
-        Vector3 bendForce = Vector3.zero;
+        Vector3 bendForce;
         // Angles are turned to radians only here; everything above works in degrees.
         Vector3 kickF = kickForce(dir, Mathf.Deg2Rad*m_kickAngle, Mathf.Deg2Rad*m_bendAngle, out bendForce);
 

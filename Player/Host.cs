@@ -88,7 +88,7 @@ public static class Host
 		// Until its first frame the game state has not picked its keeper: no match to show yet.
 		if (gs == null || gs.getGoalKeeper() == null) return;
 		log.WriteLine("  match: {0}, {1}, level {2}, turn {3}/5, fails {4}, score {5}, points {6}, coins {7}",
-			gs.getState(), gs.getGameType(), gameState.m_level + 1, gameState.m_turns + 1, gs.getSrikerFails(), gameState.m_score,
+			gs.getState(), gs.getGameType(), gameState.m_level + 1, gameState.m_turns + 1, gs.getStrikerFails(), gameState.m_score,
 			gameState.getPoints(), InventoryScript.getInventory().m_money);
 		Camera cam = Camera.main;
 		if (cam == null) return;

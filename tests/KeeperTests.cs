@@ -23,7 +23,7 @@ public class KeeperTests : MatchFixture
 		Assert.Equal(gameState.GAME_STATES.GAME_STATE_POSITIONING_GOALKEEPER, m_game.getState());
 		FaceShot(false);
 		Assert.Equal(gameState.GAME_STATES.GAME_STATE_GOAL, m_game.getState());
-		Assert.Equal(1, m_game.getSrikerFails());
+		Assert.Equal(1, m_game.getStrikerFails());
 		Assert.True(m_game.m_redGoalTexture.renderer.enabled);
 	}
 
@@ -116,7 +116,7 @@ public class KeeperTests : MatchFixture
 		}
 		Assert.Equal(gameState.GAME_STATES.GAME_STATE_RESULTS, m_game.getState());
 		int score = gameState.m_score, points = gameState.getPoints();
-		int stars = m_game.getSrikerFails() >= 3 ? 0 : score == 10 ? 3 : score > 6 ? 2 : 1;
+		int stars = m_game.getStrikerFails() >= 3 ? 0 : score == 10 ? 3 : score > 6 ? 2 : 1;
 		Assert.Equal(stars, m_game.m_stars);
 		Assert.True(points > 0);
 

@@ -49,11 +49,11 @@ public class MatchRuleTests : MatchFixture
 		m_game.setState(gameState.GAME_STATES.GAME_STATE_GOAL);
 		Assert.Equal(1, gameState.m_score);
 		Assert.Equal(300, gameState.getPoints());
-		Assert.Equal(0, m_game.getSrikerFails());
+		Assert.Equal(0, m_game.getStrikerFails());
 
 		m_game.setState(gameState.GAME_STATES.GAME_STATE_FAIL);
 		Assert.Equal(1, gameState.m_score);
-		Assert.Equal(1, m_game.getSrikerFails());
+		Assert.Equal(1, m_game.getStrikerFails());
 		Assert.True(m_game.m_redFailTexture.renderer.enabled);
 	}
 

@@ -36,7 +36,7 @@ public class MatchTests : MatchFixture
 		{
 			Kick(AtTheKeeper);
 			Assert.True(RunUntil(gameState.GAME_STATES.GAME_STATE_FAIL, 8));
-			Assert.Equal(miss, m_game.getSrikerFails());
+			Assert.Equal(miss, m_game.getStrikerFails());
 			Assert.Contains(m_game.getGoalKeeper().animation.played, a => a.StartsWith("ik_"));
 			SkipToNextAttempt();
 		}
