@@ -10,13 +10,13 @@ public class MainMenuScript : MonoBehaviour
 		
 	const float TOP_X = 0.0f;
 	const float TOP_Y = 0.0f;
-	const float TOP_W = 960.0f;
+	const float TOP_W = REFERENCE_WIDTH;
 	const float TOP_H = 95.0f;
 	
 	const float BOTTOM_X = 0.0f;
-	const float BOTTOM_W = 960.0f;
+	const float BOTTOM_W = REFERENCE_WIDTH;
 	const float BOTTOM_H = 100.0f;
-	const float BOTTOM_Y = 540.0f;
+	const float BOTTOM_Y = REFERENCE_HEIGHT - BOTTOM_H;
 	
 	const float BUTTONS_X = 300.0f;
 	const float BUTTONS_W = 360.0f;

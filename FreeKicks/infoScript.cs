@@ -11,12 +11,12 @@ public class infoScript : MonoBehaviour {
 	// Top bar.
 	private const float TOP_X = 0f;
 	private const float TOP_Y = 0f;
-	private const float TOP_W = 960f;
+	private const float TOP_W = REFERENCE_WIDTH;
 	private const float TOP_H = 95f;
 	
 	// Bottom bar.
 	private const float BOTTOM_X = 0f;
-	private const float BOTTOM_W = 960f;
+	private const float BOTTOM_W = REFERENCE_WIDTH;
 	private const float BOTTOM_H = 100f;
 	/// <summary>
 	/// 640 - 100 = 540, which pins the bar to the bottom edge of the reference screen.
@@ -26,7 +26,7 @@ public class infoScript : MonoBehaviour {
 	// Background.
 	private const float BKG_X = 0f;
 	private const float BKG_Y = 95f;
-	private const float BKG_W = 960f;
+	private const float BKG_W = REFERENCE_WIDTH;
 	private const float BKG_H = 765f;
 	
 	// DORNETEC logo.

@@ -56,17 +56,17 @@ public class playMenuScript : MonoBehaviour
 
 	private const float TOP_X		= 0.0f;
 	private const float TOP_Y		= 0.0f;
-	private const float TOP_W		= 960.0f;
+	private const float TOP_W		= REFERENCE_WIDTH;
 	private const float TOP_H		= 95.0f;
 	
 	private const float BOTTOM_X	= 0.0f;
-	private const float BOTTOM_W	= 960.0f;
+	private const float BOTTOM_W	= REFERENCE_WIDTH;
 	private const float BOTTOM_H	= 100.0f;
-	private const float BOTTOM_Y	= 540.0f;
+	private const float BOTTOM_Y	= REFERENCE_HEIGHT - BOTTOM_H;
 	
 	private const float BKG_X		= 0.0f;
 	private const float BKG_Y		= 95.0f;
-	private const float BKG_W		= 960.0f;
+	private const float BKG_W		= REFERENCE_WIDTH;
 	private const float BKG_H		= 765;
 	
 	private const float DORNETEC_X		= 791.0f;

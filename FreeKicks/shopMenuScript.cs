@@ -35,11 +35,11 @@ public class shopMenuScript : MonoBehaviour
 
 	private const float TOP_X		= 0.0f;
 	private const float TOP_Y		= 0.0f;
-	private const float TOP_W		= 960.0f;
+	private const float TOP_W		= REFERENCE_WIDTH;
 	private const float TOP_H		= 95.0f;
 	
 	private const float BOTTOM_X	= 0.0f;
-	private const float BOTTOM_W	= 960.0f;
+	private const float BOTTOM_W	= REFERENCE_WIDTH;
 	private const float BOTTOM_H	= 100.0f;
 	/// <summary>
 	/// The bottom bar starts right where the background ends: 95 + 445 = 540.
@@ -48,7 +48,7 @@ public class shopMenuScript : MonoBehaviour
 	
 	private const float BKG_X		= 0.0f;
 	private const float BKG_Y		= 95.0f;
-	private const float BKG_W		= 960.0f;
+	private const float BKG_W		= REFERENCE_WIDTH;
 	private const float BKG_H		= 445.0f;
 	
 	private const float DORNETEC_X		= 832.0f;
