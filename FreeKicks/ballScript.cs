@@ -21,8 +21,7 @@ public class ballScript : MonoBehaviour
         m_applyBendForce = false;
         m_bendForce = new Vector3();
         m_kicked = false;
-		PhysicMaterial physicsMaterial = collider.material;
-		m_originalBounciness = physicsMaterial.bounciness;
+		m_originalBounciness = collider.material.bounciness;
     }
 
     void FixedUpdate()

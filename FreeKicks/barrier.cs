@@ -30,7 +30,7 @@ public class barrier : MonoBehaviour
 	
 	
 	
-	float m_AnimTime;
+	float m_animTime;
 
 	Vector3 m_initialLocalPos;
 		
@@ -59,7 +59,7 @@ public class barrier : MonoBehaviour
 		m_state = BarrierStates.BARRIER_STATE_IDLE;
 		
 		// Gives 0 to 4, so the first idle switch comes after 1 to 5 seconds.
-		m_AnimTime = UnityEngine.Random.Range(0, 5);
+		m_animTime = UnityEngine.Random.Range(0, 5);
 		
 	
 	}
@@ -202,9 +202,9 @@ public class barrier : MonoBehaviour
 
 
 
-				m_AnimTime += Time.deltaTime;
+				m_animTime += Time.deltaTime;
 			
-				if (m_AnimTime > 5.0f)
+				if (m_animTime > 5.0f)
 				{
 								switch(UnityEngine.Random.Range(0,3)) {
 									case 0 :
@@ -219,7 +219,7 @@ public class barrier : MonoBehaviour
 									
 								}		
 								// Gives 0 to 2, so later idles come every 3 to 5 seconds.
-								m_AnimTime = UnityEngine.Random.Range(0,3);
+								m_animTime = UnityEngine.Random.Range(0,3);
 								
 							
 							

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The goalkeeper phase (job 9), the pause menu (12) and the results (13), in the Player's inGame scene.</summary>
+/// <summary>The goalkeeper phase, the pause menu and the results, in the Player's inGame scene.</summary>
 public class KeeperTests : MatchFixture
 {
 	[Fact]

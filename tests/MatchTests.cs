@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The striker phase (job 8), power-ups (10), gear (11) and the in-game effects (24), in the Player's inGame scene.</summary>
+/// <summary>The striker phase, power-ups, gear and the in-game effects, in the Player's inGame scene.</summary>
 public class MatchTests : MatchFixture
 {
 	[Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The inventory save (job 17) and buying with coins (job 15), through itemListScript and the bundled inventory.xml.</summary>
+/// <summary>The inventory save and buying with coins, through itemListScript and the bundled inventory.xml.</summary>
 public class SaveTests : IDisposable
 {
 	readonly string m_folder = Path.Combine(Path.GetTempPath(), "freekicks-save-" + Guid.NewGuid().ToString("N"));
