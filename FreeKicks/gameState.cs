@@ -689,8 +689,7 @@ public class gameState : MonoBehaviour
             {
                 m_goalkeeperCam.active = true;
 
-                goalkeeperCameraScript goalkeeperCameraScript = m_goalkeeperCam.GetComponent<goalkeeperCameraScript>();
-                goalkeeperCameraScript.reset();
+                m_goalkeeperCam.GetComponent<goalkeeperCameraScript>().reset();
 
                 m_glovesCam.active = false;
             }
@@ -919,8 +918,7 @@ public class gameState : MonoBehaviour
 
                     if (m_resetStrikerCam)
                     {
-                        cameraScript cameraScript = m_strikerCam.GetComponent<cameraScript>();
-                        cameraScript.reset();
+                        m_strikerCam.GetComponent<cameraScript>().reset();
 
                         m_resetStrikerCam = false;
                     }
@@ -974,8 +972,7 @@ public class gameState : MonoBehaviour
                 {
                     m_frontStrikerCam.active = false;
                     m_frontGoalCam.active = true;
-                    goalkeeperCameraScript goalkeeperCameraScript = m_goalkeeperCam.GetComponent<goalkeeperCameraScript>();
-                    goalkeeperCameraScript.resetPos();
+                    m_goalkeeperCam.GetComponent<goalkeeperCameraScript>().resetPos();
                     m_greenFailTexture.activate(true);
                     playSound(m_greenGoalAudio);
                 }
@@ -1360,8 +1357,7 @@ public class gameState : MonoBehaviour
                     else
                     {
                         m_goalkeeperCam.active = true;
-                        goalkeeperCameraScript goalkeeperCameraScript = m_goalkeeperCam.GetComponent<goalkeeperCameraScript>();
-                        goalkeeperCameraScript.resetPos();
+                        m_goalkeeperCam.GetComponent<goalkeeperCameraScript>().resetPos();
                         m_glovesCam.active = false;
                     }
                 }

@@ -32,7 +32,7 @@ public class pickingScript : MonoBehaviour {
     public Vector3 m_target;
     public GameObject m_ball;
     public Collider m_shootTrigger;
-    ballScript m_script;
+    ballScript m_ballScript;
     bool m_kicking;
     
     
@@ -52,7 +52,7 @@ public class pickingScript : MonoBehaviour {
 	void Start () {
         
         m_target = Vector3.zero;
-        m_script = m_ball.GetComponent<ballScript>();
+        m_ballScript = m_ball.GetComponent<ballScript>();
         m_kicking = false;
         m_touchPaths = new ArrayList();
         m_goalkeeperGlovesScript = m_goalkeeperGloves.GetComponent<glovesScript>();
@@ -110,8 +110,7 @@ public class pickingScript : MonoBehaviour {
         if (m_gameState.replay()) return;
         if (m_kicking)
         {
-            float currentTime = Time.time;
-            if (currentTime - m_dragTime > MAXIMUM_TIME)
+            if (Time.time - m_dragTime > MAXIMUM_TIME)
             {
                 stopKick();
             }
@@ -431,10 +430,8 @@ public class pickingScript : MonoBehaviour {
         // Calculate forces
         Vector3 bendForce;
         // Angles are turned to radians only here; everything above works in degrees.
-        Vector3 kickF = kickForce(dir, Mathf.Deg2Rad*m_kickAngle, Mathf.Deg2Rad*m_bendAngle, out bendForce);
-
-        m_script.m_force = kickF ;
-        m_script.m_bendForce = bendForce;
+        m_ballScript.m_force = kickForce(dir, Mathf.Deg2Rad*m_kickAngle, Mathf.Deg2Rad*m_bendAngle, out bendForce);
+        m_ballScript.m_bendForce = bendForce;
 
         
     }
